@@ -36,6 +36,7 @@ public class MenuHandler : MonoBehaviour {
 		Menus.Add("Achievements",gameObject.GetComponentInChildren<Achievements>() as Achievements) ;
 		Menus.Add("AchievementsWeapons",gameObject.GetComponentInChildren<AchievementsWeapons>() as AchievementsWeapons) ;
 		Menus.Add("Credits",	gameObject.GetComponentInChildren<Credits>() as Credits) ;
+		Menus.Add("GameSettings",	gameObject.GetComponentInChildren<GameSettings>() as GameSettings) ;
 		
 		ActiveMenu = Menus["SplashMenu"] as MenuObject ;
 		ActiveMenu.Show();

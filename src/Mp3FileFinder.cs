@@ -49,6 +49,7 @@ public class Mp3FileFinder : MonoBehaviour {
 
 		   onComplete.Invoke( false, www.error, null );
 		}
+		else onComplete.Invoke( true, null, www.audioClip );
 		
 		Debug.Log("loaded audio file from disk");
 
