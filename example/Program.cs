@@ -1,5 +1,7 @@
 // The start: runs a scene on the engine stand-in, delivers a player's steps and prints the screen.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -12,68 +14,88 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		Options o = new Options();
-		int i = 0;
+		string scene;
+		List<string[]> steps = new List<string[]>();
 		try {
+			int i = 0;
 			for (; i < args.Length && args[i].StartsWith("--"); i++) {
 				switch (args[i]) {
 				case "--song": o.Song = args[++i]; break;
 				case "--data": o.Data = args[++i]; break;
 				case "--library": o.Library = args[++i]; break;
-				case "--platform": o.Platform = args[++i]; break;
+				case "--platform": o.Platform = Enum.Parse(typeof(RuntimePlatform), args[++i], true).ToString(); break;
 				case "--lan": o.Lan = true; break;
 				default: throw new ArgumentException("unknown option " + args[i]);
 				}
 			}
 			if (i >= args.Length)
 				throw new ArgumentException("no scene given");
-		} catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException) {
+			scene = args[i++];
+			while (i < args.Length) {
+				string step = args[i++];
+				if (step == "screen") {
+					steps.Add(new[] { step, null });
+					continue;
+				}
+				if (Array.IndexOf(new[] { "wait", "click", "hold", "release", "touch", "key", "dblclick" }, step) < 0)
+					throw new ArgumentException("unknown step " + step);
+				if (i >= args.Length)
+					throw new ArgumentException("step " + step + " needs an argument");
+				string arg = args[i++];
+				if (step == "wait")
+					float.Parse(arg, CultureInfo.InvariantCulture);
+				if (step == "key")
+					Enum.Parse(typeof(KeyCode), arg, true);
+				steps.Add(new[] { step, arg });
+			}
+		} catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException) {
 			Console.Error.WriteLine(e.Message + "\n" + Usage);
 			return 2;
 		}
-		string scene = args[i++];
 
 		string data = o.Data ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".musicinvaders");
-		Directory.CreateDirectory(data);
 		EngineHost.Reset(data);
-		if (o.Platform != null)
-			EngineHost.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), o.Platform, true);
-		if (o.Lan)
-			EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		EngineHost.AddScreenSource(UIToolkitHost.ScreenLines);
-		Scenes.Register(o);
-
+		Scenes.Register(o);	// the scenes set the platform and reachability as they load
 		EngineHost.LoadScene(scene);
-		// the scene's first frame
 		if (!EngineHost.QuitRequested)
-			EngineHost.Step();
+			EngineHost.Step();	// the scene's first frame
+
 		bool printed = false;
-		while (i < args.Length && !EngineHost.QuitRequested) {
-			string step = args[i++];
-			printed = step == "screen";
-			string arg = step == "screen" ? null : (i < args.Length ? args[i++] : null);
-			if (step != "screen" && arg == null) {
-				Console.Error.WriteLine("step " + step + " needs an argument\n" + Usage);
-				return 2;
-			}
-			switch (step) {
-			case "wait": EngineHost.Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
-			case "click": EngineHost.Click(arg); break;
-			case "hold": Press(arg, true); break;
-			case "release": Press(arg, false); break;
+		foreach (string[] s in steps) {
+			if (EngineHost.QuitRequested)
+				break;
+			string arg = s[1];
+			printed = s[0] == "screen";
+			switch (s[0]) {
+			case "wait":
+				EngineHost.Wait(float.Parse(arg, CultureInfo.InvariantCulture));
+				break;
+			case "click":
+				if (!EngineHost.Click(arg))
+					Console.WriteLine("no clickable object " + arg);
+				break;
+			case "hold":
+				Press(arg, true);
+				break;
+			case "release":
+				Press(arg, false);
+				break;
 			case "touch":
 				if (!UIToolkitHost.Touch(arg))
 					Console.WriteLine("no button " + arg);
 				break;
-			case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); EngineHost.Step(); break;
+			case "key":
+				EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+				EngineHost.Step();
+				break;
 			case "dblclick":
 				if (!EngineHost.GuiClick(arg, 2))
 					Console.WriteLine("no GUI row " + arg);
 				EngineHost.Step();
 				break;
-			case "screen": PrintScreen(); break;
-			default:
-				Console.Error.WriteLine("unknown step " + step + "\n" + Usage);
-				return 2;
+			case "screen":
+				PrintScreen();
+				break;
 			}
 		}
 		// A quit takes effect after the frame that follows it (the level's first frame, when a
@@ -103,8 +125,7 @@ public static class Program
 			EngineHost.SetAxis("Horizontal", down ? 1 : 0);
 			break;
 		default:
-			bool found = down ? UIToolkitHost.TouchDown(what) : UIToolkitHost.TouchUp(what);
-			if (!found)
+			if (!(down ? UIToolkitHost.TouchDown(what) : UIToolkitHost.TouchUp(what)))
 				Console.WriteLine("no button " + what);
 			break;
 		}

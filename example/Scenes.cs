@@ -36,6 +36,7 @@ public static class Scenes
 	{
 		opt = o ?? new Options();
 		song = null;
+		EngineHost.AddScreenSource(UIToolkitHost.ScreenLines);
 		EngineHost.RegisterScene("Menu", () => Build(Menu));
 		EngineHost.RegisterScene("Credits", () => Build(CreditsScene));
 		EngineHost.RegisterScene("MusicPicker", () => Build(MusicPicker));
@@ -51,6 +52,10 @@ public static class Scenes
 
 	static void Build(Action build)
 	{
+		if (opt.Platform != null)
+			EngineHost.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), opt.Platform, true);
+		if (opt.Lan)
+			EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		roots = new List<GameObject>();
 		creditsHandler = null;
 		prefabs = new GameObject("Prefabs");
@@ -192,8 +197,7 @@ public static class Scenes
 		GameObject g = Body(parent, name, pos, new Vector3(1.6f, 0.5f, 0.2f), true);
 		g.AddComponent<AudioSource>();
 		AddText(g, label);
-		Add(g, "ObjectButton", "TouchSound", click);
-		Set(g.GetComponent("ObjectButton"), fields);
+		Set(Add(g, "ObjectButton", "TouchSound", click), fields);
 		return Hidden(g);
 	}
 
@@ -533,9 +537,10 @@ public static class Scenes
 		// the ship: Ship moves and banks, Player1 is the Player
 		GameObject ship = Obj(null, "Ship", new Vector3(0, 3.7f, 1));
 		GameObject p1 = Body(ship, "Player1", Vector3.zero, new Vector3(0.6f, 0.3f, 0.4f), true);
-		p1.AddComponent<AudioSource>();
+		AudioClip hitClip = Clip("Hit", 0.3f);
+		p1.AddComponent<AudioSource>().clip = hitClip;
 		Anim(p1, 1, "roty", "rotx");
-		Component player = Add(p1, "Player", "HitClip", Clip("Hit", 0.3f), "HitParticleObj", hit);
+		Component player = Add(p1, "Player", "HitClip", hitClip, "HitParticleObj", hit);
 		GameObject[] shields = new GameObject[4];
 		for (int i = 0; i < 4; i++) {
 			shields[i] = Body(p1, "Shield" + i, Vector3.zero, new Vector3(1.5f, 1.5f, 1.5f), true);
@@ -575,7 +580,7 @@ public static class Scenes
 		}
 		waves[0].Bonus = bonus;
 
-		GameObject bossObj = Body(null, "Boss", new Vector3(-0.5f, -2, 3), new Vector3(1.5f, 1, 1), true);
+		GameObject bossObj = Body(null, "Boss", new Vector3(-0.5f, -2, 3), new Vector3(1.5f, 2, 1), true);
 		bossObj.AddComponent<Rigidbody>();
 		Boss boss = bossObj.AddComponent<Boss>();
 		boss.lives = 10;

@@ -38,7 +38,7 @@ namespace UnityEngine
 			Debug.Log("OpenURL: " + url);
 		}
 
-		public static int targetFrameRate { get; set; }
+		public static int targetFrameRate { get; set; } = -1;
 
 		public static NetworkReachability internetReachability { get { return EngineHost.Reachability; } }
 

@@ -16,9 +16,10 @@ namespace UnityEngine
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
-		static readonly List<KeyValuePair<string, AsyncOperation>> loads = new List<KeyValuePair<string, AsyncOperation>>();
+		static readonly List<(string name, bool additive, AsyncOperation op)> loads = new List<(string, bool, AsyncOperation)>();
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		static GameObject pressed;
+		static int building;
 		const double Eps = 1e-6;
 
 		// ---- host API ----
@@ -70,19 +71,11 @@ namespace UnityEngine
 			scenes[name] = build;
 		}
 
-		// Like Application.LoadLevel, but at once.
+		// Like Application.LoadLevel, but at once. No Awake or OnEnable runs inside build(): when it
+		// returns, every active object of the scene wakes, with the fields build() gave it.
 		public static void LoadScene(string name)
 		{
 			Load(name, false);
-		}
-
-		// A template outside the scene (no lifecycle, not found, kept across loads) for Instantiate.
-		// Give it its children before their components, so that none of them wakes.
-		public static GameObject Prefab(string name)
-		{
-			var go = new GameObject(name);
-			go.prefab = true;
-			return go;
 		}
 
 		public static void SetScreenSize(int width, int height)
@@ -114,16 +107,14 @@ namespace UnityEngine
 			GUIHost.Frame(Behaviours());
 			RunRoutines();
 			RunInvokes();
-			foreach (var d in destroys.ToArray())
-				if (d.Value <= Time.now + Eps) {
-					destroys.Remove(d);
-					DestroyNow(d.Key);
-				}
+			var due = destroys.FindAll(d => d.Value <= Time.now + Eps);
+			destroys.RemoveAll(d => d.Value <= Time.now + Eps);
+			foreach (var d in due) DestroyNow(d.Key);
 			while (loads.Count > 0) {
 				var l = loads[0];
 				loads.RemoveAt(0);
-				Load(l.Key.Substring(1), l.Key[0] == '+');
-				l.Value.done = true;
+				Load(l.name, l.additive);
+				l.op.done = true;
 			}
 			Input.EndFrame();
 		}
@@ -208,7 +199,7 @@ namespace UnityEngine
 		{
 			var list = new List<GameObject>();
 			foreach (GameObject go in objects)
-				if (go.InScene && go.activeInHierarchy) list.Add(go);
+				if (go.Alive && go.activeInHierarchy) list.Add(go);
 			return list;
 		}
 
@@ -224,7 +215,7 @@ namespace UnityEngine
 
 		static bool Runs(MonoBehaviour mb)
 		{
-			return !mb.destroyed && mb.on && mb.go.InScene && mb.go.activeInHierarchy;
+			return !mb.destroyed && mb.on && mb.go.Alive && mb.go.activeInHierarchy;
 		}
 
 		internal static List<Collider> Colliders()
@@ -249,10 +240,10 @@ namespace UnityEngine
 		{
 			List<GameObject> list = Subtree(root);
 			var was = new bool[list.Count];
-			for (int i = 0; i < list.Count; i++) was[i] = list[i].InScene && list[i].activeInHierarchy;
+			for (int i = 0; i < list.Count; i++) was[i] = list[i].Alive && list[i].activeInHierarchy;
 			change();
 			for (int i = 0; i < list.Count; i++) {
-				bool now = list[i].InScene && list[i].activeInHierarchy;
+				bool now = list[i].Alive && list[i].activeInHierarchy;
 				if (now && !was[i]) Activate(list[i]);
 				else if (was[i] && !now) Deactivate(list[i]);
 			}
@@ -264,9 +255,10 @@ namespace UnityEngine
 				if (c is MonoBehaviour && !c.destroyed && go.activeInHierarchy) Wake((MonoBehaviour)c);
 		}
 
-		// Awake once, then OnEnable if enabled.
+		// Awake once, then OnEnable if enabled; while a scene is built, after the build.
 		internal static void Wake(MonoBehaviour mb)
 		{
+			if (building > 0) return;
 			if (!mb.awoken) {
 				mb.awoken = true;
 				CallNamed(mb, "Awake");
@@ -277,23 +269,16 @@ namespace UnityEngine
 			}
 		}
 
-		// OnDisable, and the behaviours' coroutines end.
+		// Deactivation ends the behaviours' coroutines (not their invokes) and calls OnDisable.
 		static void Deactivate(GameObject go)
 		{
-			foreach (Component c in go.components.ToArray()) {
-				var mb = c as MonoBehaviour;
-				if (mb == null) continue;
-				StopRoutines(mb, null, null);
-				if (mb.live) {
-					mb.live = false;
-					CallNamed(mb, "OnDisable");
-				}
-			}
+			foreach (Component c in go.components.ToArray())
+				if (c is MonoBehaviour) Disable((MonoBehaviour)c, false);
 		}
 
 		internal static void EnabledChanged(MonoBehaviour mb)
 		{
-			if (mb.destroyed || !mb.go.InScene || !mb.go.activeInHierarchy) return;
+			if (mb.destroyed || !mb.go.Alive || !mb.go.activeInHierarchy) return;
 			if (mb.on) Wake(mb);
 			else if (mb.live) {
 				mb.live = false;
@@ -332,7 +317,7 @@ namespace UnityEngine
 				if (!g.destroyed)
 					foreach (Component c in g.components)
 						if (c is MonoBehaviour) mbs.Add((MonoBehaviour)c);
-			foreach (MonoBehaviour mb in mbs) Disable(mb);
+			foreach (MonoBehaviour mb in mbs) Disable(mb, true);
 			foreach (MonoBehaviour mb in mbs) Finish(mb);
 			go.transform.Detach();
 			foreach (GameObject g in list) {
@@ -342,11 +327,10 @@ namespace UnityEngine
 			}
 		}
 
-		// Coroutines and invokes end; OnDisable if it was enabled.
-		static void Disable(MonoBehaviour mb)
+		static void Disable(MonoBehaviour mb, bool ending)
 		{
 			StopRoutines(mb, null, null);
-			CancelInvokes(mb, null);
+			if (ending) CancelInvokes(mb, null);
 			if (mb.live) {
 				mb.live = false;
 				CallNamed(mb, "OnDisable");
@@ -355,22 +339,27 @@ namespace UnityEngine
 
 		static void Finish(MonoBehaviour mb)
 		{
-			Disable(mb);
+			Disable(mb, true);
 			if (mb.awoken) {
 				mb.awoken = false;
 				CallNamed(mb, "OnDestroy");
 			}
 		}
 
+		static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
+
 		internal static Type FindType(string name)
 		{
+			Type found;
+			if (typeCache.TryGetValue(name, out found)) return found;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
 				Type[] types;
 				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types; }
 				foreach (Type t in types)
-					if (t != null && (t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t)) return t;
+					if (found == null && t != null && (t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t)) found = t;
 			}
-			return null;
+			if (found != null) typeCache[name] = found;
+			return found;
 		}
 
 		// ---- calls and messages ----
@@ -453,11 +442,16 @@ namespace UnityEngine
 		static void Triggers()
 		{
 			List<Collider> cols = Colliders();
+			var center = new Vector3[cols.Count];
+			var ext = new Vector3[cols.Count];
+			for (int i = 0; i < cols.Count; i++) cols[i].Box(out center[i], out ext[i]);
 			var now = new HashSet<(Collider, Collider)>();
 			var begin = new List<(Collider, Collider)>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++) {
-					if (ReferenceEquals(cols[i].go, cols[j].go) || !Physics.Overlap(cols[i], cols[j])) continue;
+					Vector3 a = center[i], b = center[j], ea = ext[i], eb = ext[j];
+					if (Math.Abs(a.x - b.x) > ea.x + eb.x || Math.Abs(a.y - b.y) > ea.y + eb.y || Math.Abs(a.z - b.z) > ea.z + eb.z) continue;
+					if (ReferenceEquals(cols[i].go, cols[j].go)) continue;
 					var pair = (cols[i], cols[j]);
 					now.Add(pair);
 					if (!touching.Contains(pair)) begin.Add(pair);
@@ -586,7 +580,7 @@ namespace UnityEngine
 		internal static AsyncOperation QueueLoad(string name, bool additive)
 		{
 			var op = new AsyncOperation();
-			loads.Add(new KeyValuePair<string, AsyncOperation>((additive ? "+" : "-") + name, op));
+			loads.Add((name, additive, op));
 			return op;
 		}
 
@@ -599,10 +593,16 @@ namespace UnityEngine
 			}
 			if (!additive) {
 				foreach (GameObject go in objects.ToArray())
-					if (!go.destroyed && go.transform.parent == null && !go.keep && !go.prefab) DestroyGameObject(go);
+					if (!go.destroyed && go.transform.parent == null && !go.keep) DestroyGameObject(go);
 				Application.levelName = name;
 			}
-			build();
+			building++;
+			try {
+				build();
+			} finally {
+				building--;
+			}
+			foreach (GameObject go in Live()) Activate(go);
 		}
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool selfActive = true;
 		internal bool keep;     // DontDestroyOnLoad
-		internal bool prefab;   // EngineHost.Prefab: a template outside the scene
 		readonly Transform tr;
 
 		public string tag = "Untagged";
@@ -50,10 +49,7 @@ namespace UnityEngine
 			set { SetActive(value); }
 		}
 
-		// In the scene: not destroyed and not part of a prefab template.
-		internal bool InScene {
-			get { return !destroyed && !tr.root.go.prefab; }
-		}
+		internal bool Alive { get { return !destroyed; } }
 
 		public void SetActive(bool value)
 		{
@@ -82,7 +78,7 @@ namespace UnityEngine
 			components.Add(c);
 			if (c is MonoBehaviour) {
 				Serial.ApplyDefaults(c, 0);
-				if (InScene && activeInHierarchy) EngineHost.Wake((MonoBehaviour)c);
+				if (Alive && activeInHierarchy) EngineHost.Wake((MonoBehaviour)c);
 			}
 			return c;
 		}

@@ -121,7 +121,7 @@ namespace UnityEngine
 			root.transform.position = placed ? position : srcGo.transform.position;
 			root.transform.rotation = placed ? rotation : srcGo.transform.rotation;
 			foreach (GameObject g in EngineHost.Subtree(root))
-				if (g.InScene && g.activeInHierarchy) EngineHost.Activate(g);
+				if (g.Alive && g.activeInHierarchy) EngineHost.Activate(g);
 			return ReferenceEquals(original, srcGo) ? root : map[original];
 		}
 

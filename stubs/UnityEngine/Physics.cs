@@ -83,14 +83,6 @@ namespace UnityEngine
 			}
 			return hit;
 		}
-
-		internal static bool Overlap(Collider a, Collider b)
-		{
-			Vector3 ca, ea, cb, eb;
-			a.Box(out ca, out ea);
-			b.Box(out cb, out eb);
-			return Math.Abs(ca.x - cb.x) <= ea.x + eb.x && Math.Abs(ca.y - cb.y) <= ea.y + eb.y && Math.Abs(ca.z - cb.z) <= ea.z + eb.z;
-		}
 	}
 
 	public class Camera : Behaviour

@@ -222,8 +222,10 @@ namespace UnityEngine
 
 		internal static Vector3 Rotate(Quaternion q, Vector3 v)
 		{
-			Quaternion r = Mul(Mul(q, new Quaternion(v.x, v.y, v.z, 0)), Inverse(q));
-			return new Vector3(r.x, r.y, r.z);
+			if (q.x == 0 && q.y == 0 && q.z == 0) return v;
+			// v + 2w(u x v) + 2u x (u x v), for a unit quaternion (w, u)
+			float tx = 2 * (q.y * v.z - q.z * v.y), ty = 2 * (q.z * v.x - q.x * v.z), tz = 2 * (q.x * v.y - q.y * v.x);
+			return new Vector3(v.x + q.w * tx + q.y * tz - q.z * ty, v.y + q.w * ty + q.z * tx - q.x * tz, v.z + q.w * tz + q.x * ty - q.y * tx);
 		}
 
 		internal static Quaternion AngleAxis(float angle, Vector3 axis)
