@@ -27,6 +27,7 @@ public class LevelPlayTests : Game
 		}
 		EngineHost.SetAxis("Horizontal", 0);
 	}
+	static float Bank() { return (Ship.eulerAngles.z + 180) % 360 - 180; }
 	static float Strength(GameObject b) { Component c = b.GetComponent("PlayerBullet"); return (float)c.GetType().GetField("Strength").GetValue(c); }
 
 	// ---- 15: enemy waves ----
@@ -43,9 +44,7 @@ public class LevelPlayTests : Game
 		Wait(0.8f);
 		Assert.False(front.renderer.enabled);
 		Assert.Contains("Score 1000", Screen());
-		File.AppendAllText("/tmp/t3/log.txt", "t " + Time.time + "\n");
 		Wait(1.4f);
-		File.AppendAllText("/tmp/t3/log.txt", "t " + Time.time + " " + string.Join(",", All("EnemyBullet(Clone)").Select(b => b.transform.position)) + " m4 " + Mon(4).position + "\n");
 		GameObject[] shots = All("EnemyBullet(Clone)");
 		Assert.Equal(4, shots.Length);
 		Assert.Contains(shots, b => Mathf.Abs(b.transform.position.x - x) < 0.01f && b.transform.position.z > Mon(1).position.z);
@@ -89,7 +88,6 @@ public class LevelPlayTests : Game
 		Vector3 spawn = Mon(0).position;
 		Wait(0.6f);
 		Vector3 d = Mon(0).position - spawn;
-		File.AppendAllText("/tmp/t3/log.txt", level + hz + " d " + d.x + " " + d.y + " " + d.z + "\n");
 		Assert.True(d.z < -0.5f);
 		Assert.Equal(dx, Mathf.Abs(d.x) < 0.05f ? 0 : (int)M.Sign(d.x));
 		Assert.Equal(dy, Mathf.Abs(d.y) < 0.05f ? 0 : (int)M.Sign(d.y));
@@ -115,7 +113,6 @@ public class LevelPlayTests : Game
 		Start("Level1");
 		Wait(6.4f);
 		Wave wave = WaveOf(0);
-		File.AppendAllText("/tmp/t3/log.txt", "left " + wave.EnemyRefCount + " " + Mon(0).position + Mon(4).position + "\n");
 		Assert.Equal(4, wave.EnemyRefCount);
 		Assert.False(Mon(0).renderer.enabled);
 		Wait(0.3f);
@@ -135,12 +132,12 @@ public class LevelPlayTests : Game
 		EngineHost.SetAxis("Horizontal", dir);
 		Wait(0.5f);
 		Assert.Equal(2.5f * dir, Ship.position.x, 1);
-		Assert.Equal(-3.8f * dir, Mathf.DeltaAngle(0, Ship.eulerAngles.z), 1);
+		Assert.Equal(-3.8f * dir, Bank(), 1);
 		Assert.Equal(2.5f * 1.07f * dir, Cam.transform.position.x, 1);
 		Wait(1.5f);
 		Assert.Equal(4.3f * dir, Ship.position.x, 2);
 		Assert.Equal(4.6f * dir, Cam.transform.position.x, 2);
-		Assert.Equal(0, Mathf.DeltaAngle(0, Ship.eulerAngles.z), 2);
+		Assert.Equal(0, Bank(), 2);
 	}
 
 	[Fact]
@@ -154,11 +151,12 @@ public class LevelPlayTests : Game
 		Wait(0.45f);
 		Assert.True(GameObject.Find("Shield0").renderer.enabled);
 		Assert.Contains("ui bar: shieldbar.png 0.94", Screen());   // 98, 96, 94
-		Assert.Empty(All("Bullet0(Clone)"));                        // no firing behind the shield
+		Wait(0.4f);
+		Assert.Empty(All("Bullet0(Clone)"));   // no firing behind the shield
 		Hold("Shield", false);
 		Wait(0.5f);
 		Assert.False(GameObject.Find("Shield0").renderer.enabled);
-		Assert.Contains("ui bar: shieldbar.png 0.94", Screen());
+		Assert.Contains("ui bar: shieldbar.png 0.9", Screen());
 	}
 
 	[Theory]
@@ -187,6 +185,7 @@ public class LevelPlayTests : Game
 		Start("Level1");
 		Send(P, "BulletEnergyUpgrade", up);
 		Send(P, "BulletEnergyDowngrade", down);
+		Wait(0.1f);
 		Send(P, "Shoot");
 		Assert.Equal(strength, Strength(All("Bullet0(Clone)")[0]), 3);
 	}
@@ -207,10 +206,13 @@ public class LevelPlayTests : Game
 	}
 
 	[Fact]
-	public void TwentyHitsAreGameOver()
+	public void HitsCostHealthAndScoreAndTheTwentiethIsGameOver()
 	{
 		Start("Level1");
-		Send(P, "SubHealth", 19);
+		Send(Cam, "AddKilling", 3);
+		Send(P, "SubHealth");
+		Assert.Contains("Score 1000", Screen());
+		Send(P, "SubHealth", 18);
 		Assert.Contains("ui bar: lifebar.png 0.05", Screen());
 		Send(P, "SubHealth");
 		Assert.Null(P);
@@ -238,7 +240,9 @@ public class LevelPlayTests : Game
 	public void BulletFliesSixUnitsIn075sAndIsRemoved()
 	{
 		Start("Level1");
+		Wait(0.1f);
 		Send(P, "Shoot");
+		EngineHost.Step();
 		GameObject b = All("Bullet0(Clone)")[0];
 		float z = b.transform.position.z;
 		Wait(0.375f);
@@ -264,6 +268,7 @@ public class LevelPlayTests : Game
 	{
 		Start("Level1");
 		GameObject.Find("GalaxianWave").transform.Find("Galaxian11").gameObject.SetActive(true);
+		Wait(0.1f);
 		Send(P, "Shoot");
 		Wait(0.6f);
 		Assert.Contains("Score 1000", Screen());   // injured
@@ -273,5 +278,157 @@ public class LevelPlayTests : Game
 		Send(P, "Shoot");
 		Wait(0.5f);
 		Assert.Equal(1.35f, boss.transform.localScale.x, 3);
+	}
+
+	// ---- 18: score and pop-ups ----
+
+	[Theory]
+	[InlineData("AddKilling", 1000)]
+	[InlineData("AddGalaxianInjured", 1000)]
+	[InlineData("AddGalaxianDead", 3000)]
+	[InlineData("AddGalaxianKilledAll", 50000)]
+	[InlineData("AddDecoKilling", 500)]
+	public void ScoreRules(string rule, int score)
+	{
+		Start("Level1");
+		Send(Cam, rule);
+		Assert.Contains("ui text: Score " + score + "\n", Screen());
+	}
+
+	[Fact]
+	public void ClearedWavesRaiseKillsAndTheSecondShowsACombo()
+	{
+		Start("Level1");
+		Cam.SendMessage("AddKilledWave", 2);
+		Assert.Contains("Score 2400", Screen());
+		Assert.DoesNotContain("Combo", Screen());
+		Cam.SendMessage("AddKilledWave", 2);
+		Send(Cam, "AddKilling");
+		Assert.Contains("ui text: Combo x2!!!", Screen());
+		Assert.Contains("Score 6800", Screen());   // 2400 + 2400 + 2 * 1000
+	}
+
+	[Theory]
+	[InlineData(1, "Score 0")]   // never below zero
+	[InlineData(3, "Score 1000")]
+	public void SubScoreTakes2000(int kills, string score)
+	{
+		Start("Level1");
+		Send(Cam, "AddKilling", kills);
+		Send(Cam, "SubScore");
+		Assert.Contains(score + "\n", Screen());
+	}
+
+	[Fact]
+	public void OnePopUpAtATimeForTwoSeconds()
+	{
+		Start("Level1");
+		Send(Cam, "ShowHit");
+		Send(Cam, "ShowShield");   // dropped
+		Assert.Contains("ui text: Hit!", Screen());
+		Assert.Contains("ui button: P6.png", Screen());
+		Assert.DoesNotContain("ui text: Shield", Screen());
+		Wait(2.05f);
+		Assert.DoesNotContain("Hit!", Screen());
+		Send(Cam, "ShowShield");
+		Assert.Contains("ui text: Shield", Screen());
+	}
+
+	// ---- 19: pause ----
+
+	[Fact]
+	public void PauseStopsTimeAndTheSecondTouchResumes()
+	{
+		Start("Level1");
+		Wait(0.5f);
+		AudioSource song = Cam.audio;
+		GrayscaleEffect gray = Cam.GetComponent<GrayscaleEffect>();
+		Assert.True(UIToolkitHost.Touch("pause.png"));
+		Wait(1);
+		Assert.Equal(0.5f, Time.time, 1);
+		Assert.False(song.isPlaying);
+		Assert.True(gray.enabled);
+		Assert.Contains("ui button: menu.png", Screen());
+		UIToolkitHost.Touch("pause.png");
+		Wait(0.5f);
+		Assert.Equal(1f, Time.time, 1);
+		Assert.True(song.isPlaying);
+		Assert.False(gray.enabled);
+		Assert.DoesNotContain("menu.png", Screen());
+	}
+
+	[Fact]
+	public void PauseMenuButtonLoadsTheMenu()
+	{
+		Start("Level1");
+		UIToolkitHost.Touch("pause.png");
+		Assert.True(UIToolkitHost.Touch("menu.png"));
+		Wait(3.5f);
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.Contains("text Score:", Screen());
+	}
+
+	// ---- 20: level end ----
+
+	static void End() { Wait(0.3f); Cam.SendMessage("LevelEnd", Ship.position); Wait(0.3f); }
+
+	[Fact]
+	public void LevelEndSavesUnlocksAndShowsTheScore()
+	{
+		Start("Level1");
+		Send(Cam, "AddKilling", 2);
+		End();
+		Assert.Contains("text MusicInvaders: Music Invaders", Screen());
+		Assert.Contains("text MessageWindow: Level 2 unlocked", Screen());
+		Assert.Contains("ui button: menu.png", Screen());
+		Assert.Equal(0, PlayerPrefs.GetInt("LevelLock1"));
+		Assert.Equal(2000, PlayerPrefs.GetInt("Score"));
+		Wait(1.5f);
+		Assert.Equal(1 + 9 * 0.6f, Ship.position.z, 1);   // out to z 10 in 3 s
+		Wait(3.3f);
+		Assert.Null(P);
+		Assert.Contains("text MessageWindow: Level1 Completed! / Score 2000", Screen());
+		Assert.True(UIToolkitHost.Touch("next.png"));
+		EngineHost.Step();
+		Assert.Equal("Level2", Application.loadedLevelName);
+	}
+
+	[Theory]
+	[InlineData("Level15", 0, "Game Complete", true)]
+	[InlineData("MusicAttack", 0, "Level 2 unlocked", false)]
+	[InlineData("Level1", 1, "Level1 Completed! / Score 0", true)]   // nothing to unlock: the score at once
+	public void LevelEndMessageAndButtons(string level, int open, string message, bool next)
+	{
+		PlayerPrefs.SetInt("LevelLock" + open, 0);
+		Start(level);
+		End();
+		Assert.Contains("text MessageWindow: " + message, Screen());
+		Assert.Equal(next, Screen().Contains("next.png"));
+	}
+
+	[Theory]
+	[InlineData(98000, false)]   // 100000 is not past 100000
+	[InlineData(99000, true)]
+	public void ShipsAndWeaponsUnlockPastTheirPoints(int saved, bool open)
+	{
+		PlayerPrefs.SetInt("Score", saved);
+		Start("Level1");
+		Send(Cam, "AddKilling", 2);
+		End();
+		Assert.Equal(open, Screen().Contains("Ship Viper unlocked"));
+		Assert.Equal(open ? 0 : 1, PlayerPrefs.GetInt("ShipLock1"));
+		Assert.Equal(open ? 0 : 1, PlayerPrefs.GetInt("WeaponLock1"));
+	}
+
+	[Theory]
+	[InlineData("LevelEnd", "GameOver", "retry.png")]
+	[InlineData("GameOver", "LevelEnd", "next.png")]
+	public void OnlyTheFirstOfLevelEndOrGameOverCounts(string first, string then, string absent)
+	{
+		Start("Level1");
+		Cam.SendMessage(first, Ship.position);
+		Cam.SendMessage(then, Ship.position);
+		Wait(0.3f);
+		Assert.DoesNotContain(absent, Screen());
 	}
 }

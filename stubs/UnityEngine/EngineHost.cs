@@ -78,12 +78,6 @@ namespace UnityEngine
 			Load(name, false);
 		}
 
-		public static void SetScreenSize(int width, int height)
-		{
-			UnityEngine.Screen.w = width;
-			UnityEngine.Screen.h = height;
-		}
-
 		// One frame: Start, Update, LateUpdate, triggers, OnGUI, coroutines, invokes, destroys,
 		// scene loads, end of input frame.
 		public static void Step()

@@ -26,11 +26,6 @@ namespace UnityEngine
 			EngineHost.objects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		public Transform transform { get { return tr; } }
 
 		public bool activeSelf { get { return selfActive; } }
@@ -41,12 +36,6 @@ namespace UnityEngine
 					if (!t.go.selfActive) return false;
 				return true;
 			}
-		}
-
-		// Unity 4's deprecated flag: reads activeInHierarchy, writes like SetActive.
-		public bool active {
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
 		}
 
 		internal bool Alive { get { return !destroyed; } }
@@ -71,8 +60,7 @@ namespace UnityEngine
 				return null;
 			}
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			c.go = this;
 			components.Add(c);
@@ -150,23 +138,12 @@ namespace UnityEngine
 			EngineHost.Send(this, methodName, value, SendMessageOptions.RequireReceiver);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			EngineHost.Send(this, methodName, null, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			EngineHost.Send(this, methodName, value, options);
-		}
-
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		// The first active GameObject in the scene with that name.
 		public static GameObject Find(string name)

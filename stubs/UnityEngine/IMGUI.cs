@@ -11,16 +11,12 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
-		{
-		}
 	}
 
 	public class GUIContent
 	{
 		public string text;
 
-		public GUIContent() { text = ""; }
 		public GUIContent(string text) { this.text = text; }
 	}
 
@@ -31,7 +27,6 @@ namespace UnityEngine
 		public int fontSize;
 
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { name = other.name; fontSize = other.fontSize; }
 
 		// A style named in a string is looked up in the current skin.
 		public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
@@ -181,9 +176,6 @@ namespace UnityEngine
 				return defaultSkin;
 			}
 		}
-
-		// the draws of the last Repaint pass
-		internal static List<Drawn> Draws { get { return shown; } }
 
 		internal static void Reset()
 		{

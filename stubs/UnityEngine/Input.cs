@@ -5,17 +5,14 @@ namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Escape = 27, N = 110 }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary, Ended, Canceled }
 
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+	public enum DeviceOrientation { Unknown, LandscapeRight }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -23,7 +20,6 @@ namespace UnityEngine
 	{
 		static Dictionary<string, float> axes = new Dictionary<string, float>();
 		static HashSet<string> buttons = new HashSet<string>();
-		static HashSet<string> buttonsDown = new HashSet<string>();
 		static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static Touch[] touchList = new Touch[0];
 		static Vector3 accel;
@@ -35,21 +31,16 @@ namespace UnityEngine
 			return axes.TryGetValue(axisName, out v) ? v : 0;
 		}
 
-		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 		public static bool GetButton(string buttonName) { return buttons.Contains(buttonName); }
-		public static bool GetButtonDown(string buttonName) { return buttonsDown.Contains(buttonName); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
 
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-		public static int touchCount { get { return touchList.Length; } }
 		public static Vector3 acceleration { get { return accel; } }
 		public static DeviceOrientation deviceOrientation { get { return orientation; } }
 
 		// End of each frame: presses last one frame, a touch that began is held, an ended one goes.
 		internal static void EndFrame()
 		{
-			buttonsDown.Clear();
 			keysDown.Clear();
 			List<Touch> kept = new List<Touch>();
 			foreach (Touch t in touchList) {
@@ -66,7 +57,6 @@ namespace UnityEngine
 		{
 			axes.Clear();
 			buttons.Clear();
-			buttonsDown.Clear();
 			keysDown.Clear();
 			touchList = new Touch[0];
 			accel = Vector3.zero;
@@ -77,8 +67,8 @@ namespace UnityEngine
 
 		internal static void SetButton(string name, bool down)
 		{
-			if (down && buttons.Add(name)) buttonsDown.Add(name);
-			if (!down) buttons.Remove(name);
+			if (down) buttons.Add(name);
+			else buttons.Remove(name);
 		}
 
 		internal static void PressKey(KeyCode key) { keysDown.Add(key); }
@@ -89,11 +79,11 @@ namespace UnityEngine
 
 	public static partial class EngineHost
 	{
-		// Horizontal and other axes for GetAxis/GetAxisRaw, until set again.
+		// Horizontal and other axes for GetAxisRaw, until set again.
 		public static void SetAxis(string name, float value) { Input.SetAxis(name, value); }
-		// Held for GetButton until released; GetButtonDown during the next frame only.
+		// Held for GetButton until released.
 		public static void SetButton(string name, bool down) { Input.SetButton(name, down); }
-		// GetKeyDown (and GetKey) during the next frame only.
+		// GetKeyDown during the next frame only.
 		public static void PressKey(KeyCode key) { Input.PressKey(key); }
 		// The touches of the next frame; Began turns Stationary after it, Ended and Canceled go.
 		public static void SetTouches(params Touch[] touches) { Input.SetTouches(touches); }

@@ -56,22 +56,12 @@ namespace UnityEngine
 			EngineHost.QueueDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			EngineHost.DestroyNow(obj);
-		}
-
 		// Keeps the object's root GameObject across Application.LoadLevel.
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
 			if (ReferenceEquals(go, null) && target is Component) go = ((Component)target).go;
 			if (!IsNull(go)) go.transform.root.go.keep = true;
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			return Clone.Copy(original, false, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 1));
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)

@@ -7,17 +7,20 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material mat;
+		bool own;
 
 		public bool enabled { get; set; } = true;
 
-		// A renderer without a material gets a blank one on first use.
+		// As in Unity, the first read gives this renderer its own copy (a blank one if none is set).
 		public Material material {
 			get {
-				if (mat == null) mat = new Material("");
+				if (!own) { mat = mat == null ? new Material("") : new Material(mat); own = true; }
 				return mat;
 			}
-			set { mat = value; }
+			set { mat = value; own = false; }
 		}
+
+		internal override void AfterClone() { own = false; }
 
 		// The box of the transform's position and lossy scale (a unit cube shape).
 		public Bounds bounds {
