@@ -501,6 +501,8 @@ public static class Scenes
 	{
 		AudioClip music = Song();
 		AddSettings();
+		// made before the ship, so that the ship's own moves (the flight out at the end) come last in a frame
+		GameObject cam = MainCamera(new Vector3(0, 6, 0), new Vector3(25, 0, 0));
 		GameObject toolkitObj = Obj(null, "UIToolkit", Vector3.zero);
 		UIToolkit toolkit = toolkitObj.AddComponent<UIToolkit>();
 
@@ -596,7 +598,6 @@ public static class Scenes
 		gw.Line3 = new GameObject[0];
 		gw.Line4 = new GameObject[0];
 
-		GameObject cam = MainCamera(new Vector3(0, 6, 0), new Vector3(25, 0, 0));
 		cam.AddComponent<GrayscaleEffect>().enabled = false;
 		Level level = cam.AddComponent<Level>();
 		level.IntroText = n == 0 ? "Music Attack!\r\nYour song, your invaders" : "Level " + n + "\r\nGet ready!";

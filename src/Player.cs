@@ -405,8 +405,8 @@ class Player : MonoBehaviour
 	{
 		yield return new WaitForSeconds(seconds);
 		
-		// The delayed pair fires only if the left drone's local x is above 0.35 by then.
-		if(LeftWing.transform.localPosition.x > 0.35f) {
+		// The delayed pair fires only if the left drone is still in place (local x above -0.35) by then.
+		if(LeftWing.transform.localPosition.x > -0.35f) {
 			Vector3 FirePos;
 			GameObject Obj;
 			

@@ -21,7 +21,7 @@ public class LevelPlayTests : Game
 	static void Shot() { Hold("Fire", true); EngineHost.Step(); Hold("Fire", false); EngineHost.Step(); }
 	static void MoveTo(float x)
 	{
-		while (Mathf.Abs(Ship.position.x - x) > 0.05f) {
+		for (int k = 0; k < 200 && Mathf.Abs(Ship.position.x - x) > 0.05f; k++) {
 			EngineHost.SetAxis("Horizontal", M.Sign(x - Ship.position.x));
 			EngineHost.Step();
 		}
@@ -381,8 +381,8 @@ public class LevelPlayTests : Game
 		Assert.Contains("text MusicInvaders: Music Invaders", Screen());
 		Assert.Contains("text MessageWindow: Level 2 unlocked", Screen());
 		Assert.Contains("ui button: menu.png", Screen());
-		Assert.Equal(0, PlayerPrefs.GetInt("LevelLock1"));
-		Assert.Equal(2000, PlayerPrefs.GetInt("Score"));
+		Assert.Equal(0, PlayerPrefs.GetInt("LevelLock1", -1));
+		Assert.Equal(2000, PlayerPrefs.GetInt("Score", -1));
 		Wait(1.5f);
 		Assert.Equal(1 + 9 * 0.6f, Ship.position.z, 1);   // out to z 10 in 3 s
 		Wait(3.3f);
@@ -416,8 +416,8 @@ public class LevelPlayTests : Game
 		Send(Cam, "AddKilling", 2);
 		End();
 		Assert.Equal(open, Screen().Contains("Ship Viper unlocked"));
-		Assert.Equal(open ? 0 : 1, PlayerPrefs.GetInt("ShipLock1"));
-		Assert.Equal(open ? 0 : 1, PlayerPrefs.GetInt("WeaponLock1"));
+		Assert.Equal(open ? 0 : 1, PlayerPrefs.GetInt("ShipLock1", -1));
+		Assert.Equal(open ? 0 : 1, PlayerPrefs.GetInt("WeaponLock1", -1));
 	}
 
 	[Theory]

@@ -52,7 +52,6 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		internal bool done;
 	}
 
 	public class YieldInstruction

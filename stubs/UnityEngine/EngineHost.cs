@@ -16,7 +16,7 @@ namespace UnityEngine
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
-		static readonly List<(string name, bool additive, AsyncOperation op)> loads = new List<(string, bool, AsyncOperation)>();
+		static readonly List<(string name, bool additive)> loads = new List<(string, bool)>();
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		static GameObject pressed;
 		static int building;
@@ -62,6 +62,7 @@ namespace UnityEngine
 			UnityEngine.Screen.h = 768;
 			Log.Clear();
 			Input.Reset();
+			Random.Reset();
 			GUIHost.Reset();
 			PlayerPrefs.Reload();
 		}
@@ -108,7 +109,6 @@ namespace UnityEngine
 				var l = loads[0];
 				loads.RemoveAt(0);
 				Load(l.name, l.additive);
-				l.op.done = true;
 			}
 			Input.EndFrame();
 		}
@@ -573,9 +573,8 @@ namespace UnityEngine
 
 		internal static AsyncOperation QueueLoad(string name, bool additive)
 		{
-			var op = new AsyncOperation();
-			loads.Add((name, additive, op));
-			return op;
+			loads.Add((name, additive));
+			return new AsyncOperation();
 		}
 
 		static void Load(string name, bool additive)

@@ -33,12 +33,12 @@ namespace UnityEngine
 
 		public void Draw(Rect position, GUIContent content, bool isHover, bool isActive, bool on, bool hasKeyboardFocus)
 		{
-			GUIHost.Record(position, content == null ? "" : content.text, this, isHover, on);
+			GUIHost.Record(position, content == null ? "" : content.text, this);
 		}
 
 		public void Draw(Rect position, string text, bool isHover, bool isActive, bool on, bool hasKeyboardFocus)
 		{
-			GUIHost.Record(position, text, this, isHover, on);
+			GUIHost.Record(position, text, this);
 		}
 
 		// one text line: the font size (14 unless set) and a little padding
@@ -102,7 +102,7 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
-			GUIHost.Record(position, text, style, false, false);
+			GUIHost.Record(position, text, style);
 		}
 	}
 
@@ -130,7 +130,7 @@ namespace UnityEngine
 				e.Use();
 				return true;
 			} else if (e.type == EventType.Repaint) {
-				GUIHost.Record(r, text, style, inside, false);
+				GUIHost.Record(r, text, style);
 			}
 			return false;
 		}
@@ -151,7 +151,6 @@ namespace UnityEngine
 			public Rect rect;
 			public string text;
 			public float lineHeight;
-			public bool hover, on;
 		}
 
 		class Area
@@ -261,10 +260,10 @@ namespace UnityEngine
 			return r;
 		}
 
-		internal static void Record(Rect r, string text, GUIStyle style, bool hover, bool on)
+		internal static void Record(Rect r, string text, GUIStyle style)
 		{
 			if (Event.current == null || Event.current.type != EventType.Repaint) return;
-			drawing.Add(new Drawn { rect = r, text = text ?? "", lineHeight = style == null ? 20 : style.lineHeight, hover = hover, on = on });
+			drawing.Add(new Drawn { rect = r, text = text ?? "", lineHeight = style == null ? 20 : style.lineHeight });
 		}
 
 		// The text lines of a draw that are on the screen, with the y of each.

@@ -12,7 +12,6 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -47,7 +46,6 @@ namespace UnityEngine
 				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) continue;
 				Touch k = t;
 				k.phase = TouchPhase.Stationary;
-				k.deltaPosition = Vector2.zero;
 				kept.Add(k);
 			}
 			touchList = kept.ToArray();

@@ -21,10 +21,6 @@ namespace UnityEngine
 	{
 	}
 
-	public class SphereCollider : Collider
-	{
-	}
-
 	public class Rigidbody : Component
 	{
 		public bool isKinematic { get; set; }
@@ -44,7 +40,6 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
 		public float distance;
 		public Collider collider;
 
@@ -79,7 +74,6 @@ namespace UnityEngine
 				hit = true;
 				hitInfo.distance = (float)tmin;
 				hitInfo.collider = c;
-				hitInfo.point = new Vector3((float)(o[0] + d[0] * tmin), (float)(o[1] + d[1] * tmin), (float)(o[2] + d[2] * tmin));
 			}
 			return hit;
 		}

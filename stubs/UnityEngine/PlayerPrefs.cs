@@ -12,21 +12,18 @@ namespace UnityEngine
 		const string FileName = "PlayerPrefs.txt";
 		static Dictionary<string, object> values = new Dictionary<string, object>();
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
 			object v;
 			return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
 
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
 		public static float GetFloat(string key, float defaultValue)
 		{
 			object v;
 			return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
 
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue)
 		{
 			object v;

@@ -65,11 +65,6 @@ namespace UnityEngine
 		public Font()
 		{
 		}
-
-		public Font(string name)
-		{
-			this.name = name;
-		}
 	}
 
 	// Its text is listed by EngineHost.Screen() while its object is active and its renderer enabled.
@@ -82,8 +77,6 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
 		ClampForever = 8
@@ -185,10 +178,8 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		internal bool playing;
-
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void Clear() { }
 	}
 

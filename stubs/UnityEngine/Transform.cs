@@ -55,13 +55,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
 		// A child by name, or a path of names separated by '/'.
 		public Transform Find(string name)
 		{
@@ -100,11 +93,6 @@ namespace UnityEngine
 			set { rotation = TMath.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles {
-			get { return TMath.ToEuler(lr); }
-			set { lr = TMath.Euler(value); }
-		}
-
 		public Vector3 lossyScale {
 			get { return parentTransform == null ? ls : TMath.Scale(parentTransform.lossyScale, ls); }
 		}
@@ -124,11 +112,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 direction)
 		{
 			return TMath.Rotate(rotation, direction);
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
 		}
 
 		public void Translate(Vector3 translation, Space relativeTo)
@@ -153,11 +136,6 @@ namespace UnityEngine
 			else rotation = TMath.Mul(q, rotation);
 		}
 
-		public void Rotate(Vector3 eulerAngles)
-		{
-			lr = TMath.Mul(lr, TMath.Euler(eulerAngles));
-		}
-
 		// Moves the position around the point and turns the rotation with it.
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
@@ -171,11 +149,6 @@ namespace UnityEngine
 			Vector3 d = TMath.Sub(worldPosition, position);
 			if (d.x * d.x + d.y * d.y + d.z * d.z < 1e-10f) return;
 			rotation = TMath.LookRotation(d, new Vector3(0, 1, 0));
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position);
 		}
 	}
 

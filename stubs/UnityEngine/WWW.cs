@@ -10,13 +10,10 @@ namespace UnityEngine
 	{
 		AudioClip clip;
 
-		public string url { get; private set; }
-		public bool isDone { get { return true; } }
 		public string error { get; private set; }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			if (url == null || !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) {
 				error = "Cannot connect to destination host";
 				return;
@@ -36,8 +33,6 @@ namespace UnityEngine
 		}
 
 		public AudioClip audioClip { get { return clip; } }
-		public AudioClip GetAudioClip(bool threeD) { return clip; }
-		public AudioClip GetAudioClip(bool threeD, bool stream) { return clip; }
 
 		public void Dispose()
 		{
