@@ -176,6 +176,18 @@ public class LevelPlayTests : Game
 		Assert.Equal(bullets, All("Bullet0(Clone)").Length);
 	}
 
+	[Fact]
+	public void TypeThreeFiresASecondPairLater()
+	{
+		Start("Level1");
+		Send(P, "ShootUpgrade", 2);
+		Wait(0.6f);
+		Send(P, "Shoot");
+		Assert.Equal(2, All("Bullet0(Clone)").Length);
+		Wait(0.3f);
+		Assert.Equal(4, All("Bullet0(Clone)").Length);
+	}
+
 	[Theory]
 	[InlineData(0, 1, 11)]
 	[InlineData(9, 0, 16)]
