@@ -52,12 +52,12 @@ namespace UnityEngine
 		// Runs to the first yield at once; see EngineHost for when it resumes.
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return EngineHost.StartRoutine(this, routine, null);
+			return EngineHost.StartRoutine(this, routine);
 		}
 
 		public void StopAllCoroutines()
 		{
-			EngineHost.StopRoutines(this, null, null);
+			EngineHost.StopRoutines(this);
 		}
 
 		public void Invoke(string methodName, float time)
@@ -95,10 +95,5 @@ namespace UnityEngine
 	{
 		RequireReceiver = 0,
 		DontRequireReceiver = 1
-	}
-
-	public enum Space
-	{
-		Self = 1
 	}
 }

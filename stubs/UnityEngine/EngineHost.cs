@@ -92,7 +92,7 @@ namespace UnityEngine
 				if (!mb.started && Runs(mb)) {
 					mb.started = true;
 					var r = CallNamed(mb, "Start") as IEnumerator;
-					if (r != null) StartRoutine(mb, r, "Start");
+					if (r != null) StartRoutine(mb, r);
 				}
 			foreach (MonoBehaviour mb in Behaviours())
 				if (mb.started && Runs(mb)) CallNamed(mb, "Update");
@@ -323,8 +323,8 @@ namespace UnityEngine
 
 		static void Disable(MonoBehaviour mb, bool ending)
 		{
-			StopRoutines(mb, null, null);
-			if (ending) CancelInvokes(mb, null);
+			StopRoutines(mb);
+			if (ending) CancelInvokes(mb);
 			if (mb.live) {
 				mb.live = false;
 				CallNamed(mb, "OnDisable");
@@ -426,7 +426,7 @@ namespace UnityEngine
 					Debug.LogError("Failed to call function " + name + " of class " + c.GetType().Name + "\nCalling function " + name + " with " + (value == null ? "no parameters" : "a " + value.GetType().Name) + " but the function requires " + ms[0].GetParameters().Length + ".");
 					continue;
 				}
-				if (result is IEnumerator) StartRoutine((MonoBehaviour)c, (IEnumerator)result, name);
+				if (result is IEnumerator) StartRoutine((MonoBehaviour)c, (IEnumerator)result);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");
@@ -463,7 +463,6 @@ namespace UnityEngine
 		{
 			internal MonoBehaviour owner;
 			internal IEnumerator body;
-			internal string name;
 			internal object wait;
 			internal double until;
 			internal int frame;
@@ -479,14 +478,14 @@ namespace UnityEngine
 			internal bool cancelled;
 		}
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator body, string name)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator body)
 		{
 			if (body == null) return null;
 			if (owner.destroyed || !owner.go.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var r = new Routine { owner = owner, body = body, name = name };
+			var r = new Routine { owner = owner, body = body };
 			routines.Add(r);
 			Advance(r);
 			return new Coroutine { routine = r };
@@ -530,10 +529,10 @@ namespace UnityEngine
 			routines.RemoveAll(r => r.done);
 		}
 
-		internal static void StopRoutines(MonoBehaviour owner, string name, IEnumerator body)
+		internal static void StopRoutines(MonoBehaviour owner)
 		{
 			foreach (Routine r in routines)
-				if (ReferenceEquals(r.owner, owner) && (name == null || r.name == name) && (body == null || ReferenceEquals(r.body, body)))
+				if (ReferenceEquals(r.owner, owner))
 					r.done = true;
 		}
 
@@ -542,10 +541,10 @@ namespace UnityEngine
 			invokes.Add(new Invocation { owner = owner, method = method, due = Time.now + time, rate = rate });
 		}
 
-		internal static void CancelInvokes(MonoBehaviour owner, string method)
+		internal static void CancelInvokes(MonoBehaviour owner)
 		{
 			foreach (Invocation i in invokes)
-				if (ReferenceEquals(i.owner, owner) && (method == null || i.method == method)) i.cancelled = true;
+				if (ReferenceEquals(i.owner, owner)) i.cancelled = true;
 		}
 
 		static void RunInvokes()

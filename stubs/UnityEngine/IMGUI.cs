@@ -26,8 +26,6 @@ namespace UnityEngine
 		public string name = "";
 		public int fontSize;
 
-		public GUIStyle() { }
-
 		// A style named in a string is looked up in the current skin.
 		public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
 

@@ -66,7 +66,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Clone.Copy(original, true, position, rotation);
+			return Clone.Copy(original, position, rotation);
 		}
 
 		// Components of active GameObjects in the scene, in creation order.
@@ -92,7 +92,7 @@ namespace UnityEngine
 	// copied hierarchy point at the copy.
 	static class Clone
 	{
-		internal static Object Copy(Object original, bool placed, Vector3 position, Quaternion rotation)
+		internal static Object Copy(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject;
@@ -108,8 +108,8 @@ namespace UnityEngine
 			GameObject root = Build(srcGo, null, map, pairs);
 			root.name = srcGo.name + "(Clone)";
 			foreach (var p in pairs) CopyComponent(p.Key, p.Value, map);
-			root.transform.position = placed ? position : srcGo.transform.position;
-			root.transform.rotation = placed ? rotation : srcGo.transform.rotation;
+			root.transform.position = position;
+			root.transform.rotation = rotation;
 			foreach (GameObject g in EngineHost.Subtree(root))
 				if (g.Alive && g.activeInHierarchy) EngineHost.Activate(g);
 			return ReferenceEquals(original, srcGo) ? root : map[original];

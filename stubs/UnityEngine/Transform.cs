@@ -114,26 +114,15 @@ namespace UnityEngine
 			return TMath.Rotate(rotation, direction);
 		}
 
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position = TMath.Add(position, relativeTo == Space.Self ? TransformDirection(translation) : translation);
-		}
-
+		// Both in self space, as Unity's defaults.
 		public void Translate(float x, float y, float z)
 		{
-			Translate(new Vector3(x, y, z), Space.Self);
+			position = TMath.Add(position, TransformDirection(new Vector3(x, y, z)));
 		}
 
 		public void Rotate(Vector3 axis, float angle)
 		{
-			Rotate(axis, angle, Space.Self);
-		}
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Quaternion q = TMath.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) lr = TMath.Mul(lr, q);
-			else rotation = TMath.Mul(q, rotation);
+			lr = TMath.Mul(lr, TMath.AngleAxis(angle, axis));
 		}
 
 		// Moves the position around the point and turns the rotation with it.
