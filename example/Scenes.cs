@@ -589,12 +589,13 @@ public static class Scenes
 		boss.TimeMovingUp = 2;
 		boss.particleSystems = new ParticleSystem[] { Obj(bossObj, "BossFlames", Vector3.zero).AddComponent<ParticleSystem>() };
 
-		// the galaxians come in two lines, inactive until the wave starts
+		// the galaxians come in two lines, inactive until the wave starts; their sweep and creep
+		// (1.2 nearer at most) stay clear of the boss's spot at z 4
 		GameObject galaxianWave = Obj(null, "GalaxianWave", Vector3.zero);
 		GalaxianWave gw = galaxianWave.AddComponent<GalaxianWave>();
 		gw.SpawnSecond = music.length - 20;
-		gw.Line1 = Galaxians(galaxianWave, 1, 5.0f, enemyBullet, explosion);
-		gw.Line2 = Galaxians(galaxianWave, 2, 6.0f, enemyBullet, explosion);
+		gw.Line1 = Galaxians(galaxianWave, 1, 6.0f, enemyBullet, explosion);
+		gw.Line2 = Galaxians(galaxianWave, 2, 6.5f, enemyBullet, explosion);
 		gw.Line3 = new GameObject[0];
 		gw.Line4 = new GameObject[0];
 

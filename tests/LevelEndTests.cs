@@ -73,17 +73,16 @@ public class LevelEndTests : Game
 	[Fact]
 	public void GalaxiansSweepFireAndTheLastDeathEndsTheLevel()
 	{
-		Begin(0, 6); // flights stop at once, galaxians at 6 s
+		Pick(32);
+		Begin(0, 0); // a level as it plays: the boss comes at 7 s, the galaxians at 12 s
 		EngineHost.SetAxis("Horizontal", 1); // out of their line of fire
 		GalaxianWave w = Find<GalaxianWave>("GalaxianWave");
+		Boss boss = Find<Boss>("Boss");
 		GameObject[] all = w.Line1.Concat(w.Line2).ToArray();
 		GameObject g = all[1];
-		Wait(1);
-		Transform m = GameObject.Find("Monster0").transform;
-		Vector3 spawn = m.position;
-		Wait(4.8f);
-		Assert.Equal(spawn, m.position); // its flight was due at 2.3 s
+		Wait(11.8f);
 		Assert.DoesNotContain(all, x => x.activeSelf);
+		Assert.True(boss.transform.position.y > 3.3f); // up in its place
 		Wait(0.5f);
 		Assert.All(all, x => Assert.True(x.activeSelf));
 		Assert.True(g.transform.position.x > 0.5f); // in, then right
@@ -91,7 +90,10 @@ public class LevelEndTests : Game
 		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(EnemyBullet)));
 		Wait(1.4f);
 		Assert.True(g.transform.position.x < -0.5f); // left
-		Assert.True(g.transform.position.z < 4.9f); // and nearer
+		Assert.True(g.transform.position.z < 5.9f); // and nearer
+		Wait(11.1f); // 15 s of sweeping, creeping in and out again
+		Assert.All(all, x => Assert.True(x != null && x.activeSelf));
+		Assert.Equal(10, boss.lives);
 		Hit(g);
 		Assert.True(Playing(g, "powerdown"));
 		Assert.Contains("ui text: Score 1000", Screen());
