@@ -7,8 +7,8 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Usage = "usage: [--song FILE] [--data DIR] [--library DIR] [--platform NAME] [--lan] SCENE [steps...]\n" +
-		"steps: wait S | click NAME | hold X | release X | touch IMAGE | key K | dblclick TEXT | screen\n" +
+	const string Usage = "usage: [--song FILE] [--data DIR] [--library DIR] [--platform NAME] [--device NAME] [--lan] SCENE [steps...]\n" +
+		"steps: wait S | click NAME | tap NAME | hold X | release X | touch IMAGE | tilt T | key K | dblclick TEXT | screen\n" +
 		"  (X: Fire, Shield, Left, Right or a UIToolkit button image such as shot.png)";
 
 	public static int Main(string[] args)
@@ -24,6 +24,7 @@ public static class Program
 				case "--data": o.Data = args[++i]; break;
 				case "--library": o.Library = args[++i]; break;
 				case "--platform": o.Platform = Enum.Parse(typeof(RuntimePlatform), args[++i], true).ToString(); break;
+				case "--device": o.Device = args[++i]; break;
 				case "--lan": o.Lan = true; break;
 				default: throw new ArgumentException("unknown option " + args[i]);
 				}
@@ -37,12 +38,12 @@ public static class Program
 					steps.Add(new[] { step, null });
 					continue;
 				}
-				if (Array.IndexOf(new[] { "wait", "click", "hold", "release", "touch", "key", "dblclick" }, step) < 0)
+				if (Array.IndexOf(new[] { "wait", "click", "tap", "hold", "release", "touch", "tilt", "key", "dblclick" }, step) < 0)
 					throw new ArgumentException("unknown step " + step);
 				if (i >= args.Length)
 					throw new ArgumentException("step " + step + " needs an argument");
 				string arg = args[i++];
-				if (step == "wait")
+				if (step == "wait" || step == "tilt")
 					float.Parse(arg, CultureInfo.InvariantCulture);
 				if (step == "key")
 					Enum.Parse(typeof(KeyCode), arg, true);
@@ -73,6 +74,13 @@ public static class Program
 			case "click":
 				if (!EngineHost.Click(arg))
 					Console.WriteLine("no clickable object " + arg);
+				break;
+			case "tap":
+				if (!Tap(arg))
+					Console.WriteLine("no object " + arg + " on screen");
+				break;
+			case "tilt":
+				EngineHost.SetAcceleration(new Vector3(float.Parse(arg, CultureInfo.InvariantCulture), 0, 0));
 				break;
 			case "hold":
 				Press(arg, true);
@@ -108,6 +116,27 @@ public static class Program
 		if (quit)
 			Console.WriteLine("quit: the application asked to quit");
 		return 0;
+	}
+
+	/// <summary>A finger on the screen where the main camera shows that object: it begins, then ends.</summary>
+	public static bool Tap(string objectName)
+	{
+		GameObject go = GameObject.Find(objectName);
+		Camera cam = Camera.main;
+		if (go == null || cam == null)
+			return false;
+		Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+		if (p.z <= 0)
+			return false;
+		Touch t = new Touch();
+		t.position = new Vector2(p.x, p.y);
+		t.phase = TouchPhase.Began;
+		EngineHost.SetTouches(t);
+		EngineHost.Step();
+		t.phase = TouchPhase.Ended;
+		EngineHost.SetTouches(t);
+		EngineHost.Step();
+		return true;
 	}
 
 	/// <summary>An input button, the Horizontal axis, or a UIToolkit button by image.</summary>

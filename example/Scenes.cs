@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>Command-line options the scenes read.</summary>
 public class Options
 {
-	public string Song, Data, Library, Platform;
+	public string Song, Data, Library, Platform, Device;
 	public bool Lan;
 }
 
@@ -37,6 +37,7 @@ public static class Scenes
 		opt = o ?? new Options();
 		song = null;
 		EngineHost.AddScreenSource(UIToolkitHost.ScreenLines);
+		EngineHost.AddScreenSource(AdBannerLines);
 		EngineHost.RegisterScene("Menu", () => Build(Menu));
 		EngineHost.RegisterScene("Credits", () => Build(CreditsScene));
 		EngineHost.RegisterScene("MusicPicker", () => Build(MusicPicker));
@@ -54,6 +55,8 @@ public static class Scenes
 	{
 		if (opt.Platform != null)
 			EngineHost.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), opt.Platform, true);
+		if (opt.Device != null)
+			EngineHost.DeviceModel = opt.Device;
 		if (opt.Lan)
 			EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		roots = new List<GameObject>();
@@ -186,9 +189,17 @@ public static class Scenes
 		return g;
 	}
 
+	// the scene's Settings object carries the first ship's in-game material as its default
 	static void AddSettings()
 	{
-		Obj(null, "Settings", Vector3.zero).AddComponent<Settings>();
+		Obj(null, "Settings", Vector3.zero).AddComponent<Settings>().ShipMaterial = Mat("ShipInGame0");
+	}
+
+	// the ad network's banner, while it shows
+	static IEnumerable<string> AdBannerLines()
+	{
+		if (TapjoyPluginIOS.displayAdShown)
+			yield return "ad banner";
 	}
 
 	/// <summary>A menu button with its label; fields are ObjectButton's (MenuName, MsgToObject, ...).</summary>

@@ -167,11 +167,13 @@ public class LevelEndTests : Game
 	}
 
 	[Theory]
-	[InlineData(RuntimePlatform.Android, 1f)]      // right button: 0.2 x 20 units a second
-	[InlineData(RuntimePlatform.IPhonePlayer, 2.5f)] // tilt 0.5 x 20
-	public void TouchAndTiltDriveTheShipUntilGameOver(RuntimePlatform platform, float x)
+	[InlineData(RuntimePlatform.Android, null, 1f)]      // right button: 0.2 x 20 units a second
+	[InlineData(RuntimePlatform.IPhonePlayer, null, 2.5f)] // tilt 0.5 x 20
+	[InlineData(RuntimePlatform.IPhonePlayer, "iPad", 3.75f)] // tilt 0.5 x 30
+	public void TouchAndTiltDriveTheShipUntilGameOver(RuntimePlatform platform, string device, float x)
 	{
-		EngineHost.Platform = platform;
+		Options.Platform = platform.ToString();
+		Options.Device = device;
 		bool android = platform == RuntimePlatform.Android;
 		Start("Level1");
 		Assert.Equal(android, UIToolkitHost.TouchDown("right.png"));

@@ -115,6 +115,19 @@ public class MenuTests : Game
 	}
 
 	[Fact]
+	public void TouchOnPlanetLoadsItsLevelUnlessLocked()
+	{
+		PlayerPrefs.SetInt("LevelLock1", 0);
+		Menu();
+		EngineHost.Click("Levels");
+		Assert.True(Program.Tap("Planet3"));
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.True(Shown("Back"));
+		Assert.True(Program.Tap("Planet2"));
+		Assert.Equal("Level2", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void ShipChooserStoresUnlockedShip()
 	{
 		PlayerPrefs.SetInt("ShipLock1", 0);
@@ -169,11 +182,15 @@ public class MenuTests : Game
 		EngineHost.Click("Previous");
 		EngineHost.Click("Previous");
 		Assert.Equal("Photon\r\nStatus: unlocked", Text("WeaponTitle"));
-		Assert.True(EngineHost.Click("Ship"));
+		Assert.True(EngineHost.Click("Play"));
 		Settings s = Settings.instance;
 		Assert.Equal(new object[] { 2, 14, 1 / 6f, 0 }, new object[] { s.BulletIndex, s.DefaultShootingPower, s.DefaultShootingSpeed, s.ShipIndex });
 		Assert.Equal("WeaponInGame2", s.WingMaterial.name);
-		Assert.True(Shown("ShipTitle"));
+		Assert.True(Shown("MusicAttack"));
+		Start("Level1");
+		GameObject.Find("Player1").SendMessage("Shoot");
+		EngineHost.Step();
+		Assert.NotNull(GameObject.Find("Bullet2(Clone)")); // the chosen weapon, without the ship page
 	}
 
 	[Theory]
@@ -288,6 +305,7 @@ public class MenuTests : Game
 		if (shown) TapjoyPluginIOS.HideDisplayAd(); else TapjoyPluginIOS.ShowDisplayAd();
 		Assert.True(EngineHost.Click(button));
 		Assert.Equal(shown, TapjoyPluginIOS.displayAdShown);
+		Assert.Equal(shown, Screen().Contains("ad banner"));
 	}
 
 	[Fact]

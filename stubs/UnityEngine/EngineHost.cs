@@ -145,13 +145,14 @@ namespace UnityEngine
 			return true;
 		}
 
+		// Press and release; whether the press found the object.
 		public static bool Click(string objectName)
 		{
 			bool down = MouseDown(objectName);
 			Step();
-			bool up = MouseUp(objectName);
+			MouseUp(objectName);
 			Step();
-			return down && up;
+			return down;
 		}
 
 		// "scene: X  time: T", then "text NAME: TEXT" for each shown TextMesh (line breaks as

@@ -104,5 +104,13 @@ namespace UnityEngine
 			var local = new Vector3((float)((2 * position.x / w - 1) * tan * w / h), (float)((2 * position.y / h - 1) * tan), 1f);
 			return new Ray(transform.position, transform.TransformDirection(local));
 		}
+
+		// Where a world point shows on screen (pixels from the bottom left); z is its depth in front.
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			double w = Screen.width, h = Screen.height, tan = Math.Tan(FieldOfView / 2 * Math.PI / 180);
+			Vector3 v = transform.InverseTransformPoint(position);
+			return new Vector3((float)((v.x / v.z / (tan * w / h) + 1) * w / 2), (float)((v.y / v.z / tan + 1) * h / 2), v.z);
+		}
 	}
 }
