@@ -34,7 +34,7 @@ namespace UnityEngine
 		public Ray(Vector3 origin, Vector3 direction)
 		{
 			this.origin = origin;
-			this.direction = TMath.Normalize(direction);
+			this.direction = direction.normalized;
 		}
 	}
 
