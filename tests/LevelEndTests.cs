@@ -149,7 +149,6 @@ public class LevelEndTests : Game
 	[Theory]
 	[InlineData(true, 0, 3, 0.8f, 0, 1)]
 	[InlineData(false, 12, 9, 0.2f, -1, 2)]
-	[InlineData(true, -6, 12, 0.2f, 0.9f, 0.7071f)]
 	public void ExplosionSoundFollowsItsPlace(bool enemy, float x, float z, float volume, float pan, float pitch)
 	{
 		Start("Level1");

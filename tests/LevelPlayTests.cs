@@ -91,6 +91,11 @@ public class LevelPlayTests : Game
 		Assert.True(d.z < -0.5f);
 		Assert.Equal(dx, Mathf.Abs(d.x) < 0.05f ? 0 : (int)M.Sign(d.x));
 		Assert.Equal(dy, Mathf.Abs(d.y) < 0.05f ? 0 : (int)M.Sign(d.y));
+		Cam.SendMessage("MusicVolumeBonus", true); // doubles the music shift
+		EngineHost.Step();
+		Vector3 b = Mon(0).position - spawn;
+		Assert.Equal(2 * d.x, b.x, 1);
+		Assert.Equal(2 * d.y, b.y, 1);
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -83,8 +82,8 @@ public class LevelStartTests : Game
 		Assert.Equal(3, Waves());
 	}
 
+	// (MusicVolumeBonus: in LevelPlayTests, by the movement it doubles)
 	[Theory]
-	[InlineData("MusicVolumeBonus")]
 	[InlineData("XScaleBonus")]
 	[InlineData("ZScaleBonus")]
 	public void BonusReachesEveryMonster(string bonus)
@@ -95,9 +94,7 @@ public class LevelStartTests : Game
 		Assert.Equal(18, all.Length);
 		foreach (Enemy e in all) {
 			Vector3 s = e.transform.localScale;
-			bool on = bonus[0] == 'M' ? (bool)typeof(Enemy).GetField("volumeBonus", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(e)
-				: (bonus[0] == 'X' ? s.x : s.z) == 1f;
-			Assert.True(on, e.name);
+			Assert.True((bonus[0] == 'X' ? s.x : s.z) == 1f, e.name);
 		}
 	}
 }

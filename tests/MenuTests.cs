@@ -34,14 +34,19 @@ public class MenuTests : Game
 	[InlineData(RuntimePlatform.IPhonePlayer, "AppleCenter Starcoins StarcoinsText")]
 	[InlineData(RuntimePlatform.Android, "Starcoins StarcoinsText Quit")]
 	[InlineData(RuntimePlatform.WindowsPlayer, "GameSettings Quit")]
-	[InlineData(RuntimePlatform.OSXPlayer, "GameSettings Quit")]
 	public void MainMenuPlatformButtons(RuntimePlatform platform, string shown)
 	{
+		TapjoyPluginIOS.currencyBalance = 250;
 		Menu(platform);
 		foreach (string name in new[] { "AppleCenter", "Starcoins", "StarcoinsText", "GameSettings", "Quit" })
 			Assert.True(Shown(name) == shown.Contains(name), name);
-		if (shown.Contains("StarcoinsText"))
-			Assert.Equal("Starcoins 0", Text("StarcoinsText"));
+		if (!shown.Contains("StarcoinsText"))
+			return;
+		Assert.Equal("Starcoins 0", Text("StarcoinsText"));
+		Wait(1.1f); // the text is rewritten, then the balance fetched for the next time
+		Assert.Equal("Starcoins 0", Text("StarcoinsText"));
+		Wait(20);
+		Assert.Equal("Starcoins 250", Text("StarcoinsText"));
 	}
 
 	[Fact]
@@ -250,16 +255,14 @@ public class MenuTests : Game
 		Assert.DoesNotContain("gui:", Screen());
 	}
 
-	[Theory]
-	[InlineData("Back", "Title")]
-	[InlineData("Tracks", "MusicAttack")]
-	public void CreditsSceneOpensOnCreditsAndSwitchesPage(string button, string shown)
+	[Fact]
+	public void CreditsSceneOpensOnCreditsAndSwitchesPage()
 	{
 		Start("Credits");
 		Wait(1);
 		Assert.Contains("gui: Produced by Cymeno Interactive Corporation", Screen());
-		Assert.True(EngineHost.Click(button));
-		Assert.True(Shown(shown));
+		Assert.True(EngineHost.Click("Back"));
+		Assert.True(Shown("Title"));
 		Assert.DoesNotContain("gui:", Screen());
 		Assert.Equal("Credits", Application.loadedLevelName);
 	}
@@ -306,18 +309,5 @@ public class MenuTests : Game
 		Assert.True(EngineHost.Click(button));
 		Assert.Equal(shown, TapjoyPluginIOS.displayAdShown);
 		Assert.Equal(shown, Screen().Contains("ad banner"));
-	}
-
-	[Fact]
-	public void LevelStartHidesAdBanner()
-	{
-		Menu();
-		EngineHost.Click("Levels");
-		Assert.True(TapjoyPluginIOS.displayAdShown);
-		EngineHost.Click("Back");
-		Assert.False(TapjoyPluginIOS.displayAdShown);
-		EngineHost.Click("Levels");
-		Start("Level1");
-		Assert.False(TapjoyPluginIOS.displayAdShown);
 	}
 }

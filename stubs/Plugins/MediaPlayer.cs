@@ -49,17 +49,13 @@ public static class MediaPlayerBinding
 	/// <summary>The folder standing for the device's music library (set by the host); null means an empty library.</summary>
 	public static string libraryFolder;
 
-	internal static bool noAutoPlay;
-	internal static bool applicationMusicPlayer;
-
+	// The stand-in plays nothing itself, so the player settings change nothing.
 	public static void doNotAutoPlayWhenPickerFinishes(bool value)
 	{
-		noAutoPlay = value;
 	}
 
 	public static void useApplicationMusicPlayer(bool value)
 	{
-		applicationMusicPlayer = value;
 	}
 
 	/// <summary>The user "picks" every .wav and .mp3 file of the library folder, by name.</summary>
@@ -89,11 +85,10 @@ public static class MediaPlayerBinding
 	/// </summary>
 	public static void exportSongFromLibraryAsWav(string assetURL, string fileName, bool overwrite, int sampleRate)
 	{
-		string path = null;
+		string path;
 		try {
 			Directory.CreateDirectory(Application.persistentDataPath);
 			path = Path.Combine(Application.persistentDataPath, fileName);
-			long bytes = 0;
 			using (Decoded source = Decoded.Open(assetURL)) {
 				ISampleProvider samples = source.samples;
 				if (samples.WaveFormat.SampleRate != sampleRate)
@@ -102,20 +97,11 @@ public static class MediaPlayerBinding
 				using (WaveFileWriter writer = new WaveFileWriter(path, pcm.WaveFormat)) {
 					byte[] buffer = new byte[pcm.WaveFormat.AverageBytesPerSecond];
 					int n;
-					while ((n = pcm.Read(buffer, 0, buffer.Length)) > 0) {
+					while ((n = pcm.Read(buffer, 0, buffer.Length)) > 0)
 						writer.Write(buffer, 0, n);
-						bytes += n;
-					}
 				}
 			}
-			if (bytes == 0)
-				throw new InvalidDataException("no audio could be decoded from " + assetURL);
 		} catch (System.Exception e) {
-			try {
-				if (path != null && File.Exists(path))
-					File.Delete(path);
-			} catch (System.Exception) {
-			}
 			Debug.Log("export failed: " + e.Message);
 			MediaPlayerManager.raiseExportFailed(e.Message);
 			return;

@@ -32,7 +32,6 @@ public abstract class UIObject
 	internal bool live { get { return !destroyed && gameObject != null; } }
 
 	public Vector3 eulerAngles {
-		get { return gameObject.transform.eulerAngles; }
 		set { gameObject.transform.eulerAngles = value; }
 	}
 
@@ -197,12 +196,6 @@ public static class UIToolkitHost
 {
 	internal static List<UIObject> elements = new List<UIObject>();
 
-	// The toolkit's lines join the host's screen once the first element is made.
-	static UIToolkitHost()
-	{
-		EngineHost.AddScreenSource(ScreenLines);
-	}
-
 	static List<UIObject> Live()
 	{
 		elements.RemoveAll(e => !e.live);
@@ -233,31 +226,21 @@ public static class UIToolkitHost
 		return null;
 	}
 
-	public static bool TouchDown(string image)
-	{
-		UIButton b = Find(image);
-		if (b == null)
-			return false;
-		b.touchDown();
-		return true;
-	}
+	public static bool TouchDown(string image) { return Press(image, true); }
 
-	public static bool TouchUp(string image)
-	{
-		UIButton b = Find(image);
-		if (b == null)
-			return false;
-		b.touchUp();
-		return true;
-	}
+	public static bool TouchUp(string image) { return Press(image, false); }
 
-	public static bool Touch(string image)
+	public static bool Touch(string image) { return TouchDown(image) && TouchUp(image); }
+
+	static bool Press(string image, bool down)
 	{
 		UIButton b = Find(image);
 		if (b == null)
 			return false;
-		b.touchDown();
-		b.touchUp();
+		if (down)
+			b.touchDown();
+		else
+			b.touchUp();
 		return true;
 	}
 }

@@ -70,7 +70,6 @@ namespace UnityEngine
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal EngineHost.Routine routine;
 	}
 
 	public enum RuntimePlatform

@@ -4,7 +4,7 @@ using System.Numerics;
 
 namespace UnityEngine
 {
-	public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }
+	public enum FFTWindow { Rectangular }
 
 	public static class AudioSettings
 	{
@@ -26,7 +26,6 @@ namespace UnityEngine
 			rate = frequency;
 		}
 
-		public int samples { get { return sampleCount; } }
 		public int channels { get { return channelCount; } }
 		public int frequency { get { return rate; } }
 		public float length { get { return rate > 0 ? (float)sampleCount / rate : 0; } }
@@ -124,12 +123,6 @@ namespace UnityEngine
 				if (paused) return startPos;
 				return startPos + (Time.time - anchor) * pitchValue;
 			}
-			set
-			{
-				float p = Mathf.Clamp(value, 0, ClipLength);
-				startPos = p;
-				anchor = Time.time;
-			}
 		}
 
 		// Resumes when paused, otherwise starts from the beginning.
@@ -165,7 +158,7 @@ namespace UnityEngine
 		}
 
 		// Magnitude spectrum of what plays now: 2 x samples.Length output samples (48 kHz,
-		// following pitch) from the play position, windowed; bin i stands for
+		// following pitch) from the play position, unwindowed (the rectangular window); bin i stands for
 		// i x outputSampleRate / 2 / samples.Length Hz.
 		public void GetSpectrumData(float[] samples, int channel, FFTWindow window)
 		{
@@ -181,31 +174,10 @@ namespace UnityEngine
 			double[] signal = new double[size];
 			for (int k = 0; k < size; k++)
 				signal[k] = current.Sample(ch, t0 + k * pitchValue / rate);
-			Window(window, signal);
 			Complex[] spectrum = FftSharp.FFT.Forward(signal);
 			double[] mag = FftSharp.FFT.Magnitude(spectrum);
 			for (int i = 0; i < n && i < mag.Length; i++)
 				samples[i] = (float)mag[i];
-		}
-
-		static void Window(FFTWindow window, double[] signal)
-		{
-			FftSharp.IWindow w = null;
-			switch (window) {
-				case FFTWindow.Triangle: w = new FftSharp.Windows.Bartlett(); break;
-				case FFTWindow.Hamming: w = new FftSharp.Windows.Hamming(); break;
-				case FFTWindow.Hanning: w = new FftSharp.Windows.Hanning(); break;
-				case FFTWindow.Blackman: w = new FftSharp.Windows.Blackman(); break;
-				case FFTWindow.BlackmanHarris:
-					// 4-term Blackman-Harris (no such window in FftSharp)
-					int m = signal.Length - 1;
-					for (int i = 0; i <= m; i++) {
-						double x = 2 * Math.PI * i / m;
-						signal[i] *= 0.35875 - 0.48829 * Math.Cos(x) + 0.14128 * Math.Cos(2 * x) - 0.01168 * Math.Cos(3 * x);
-					}
-					return;
-			}
-			if (w != null) w.ApplyInPlace(signal);
 		}
 	}
 }

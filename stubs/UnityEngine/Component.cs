@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Component, Behaviour, MonoBehaviour (coroutines, Invoke), script attributes
+// Stand-in for the Unity engine: Component, Behaviour, MonoBehaviour (coroutines, InvokeRepeating), script attributes
 using System;
 using System.Collections;
 
@@ -58,11 +58,6 @@ namespace UnityEngine
 		public void StopAllCoroutines()
 		{
 			EngineHost.StopRoutines(this);
-		}
-
-		public void Invoke(string methodName, float time)
-		{
-			EngineHost.AddInvoke(this, methodName, time, -1f);
 		}
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate)

@@ -24,7 +24,7 @@ namespace UnityEngine
 
 		// ---- host API ----
 
-		public static float FrameSeconds = 1f / 60f;
+		const float FrameSeconds = 1f / 60f;
 		public static List<string> Log = new List<string>();
 		public static bool QuitRequested { get; internal set; }
 		public static string DeviceModel { get; set; } = "PC";
@@ -48,7 +48,6 @@ namespace UnityEngine
 			Time.delta = 0;
 			Time.scale = 1f;
 			Time.frames = 0;
-			FrameSeconds = 1f / 60f;
 			QuitRequested = false;
 			Application.levelName = "";
 			Application.targetFrameRate = -1;
@@ -284,10 +283,6 @@ namespace UnityEngine
 		internal static void QueueDestroy(Object obj, float t)
 		{
 			if (Object.IsNull(obj)) return;
-			if (obj is Transform) {
-				Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
-				return;
-			}
 			destroys.Add(new KeyValuePair<Object, double>(obj, Time.now + t));
 		}
 
@@ -295,7 +290,6 @@ namespace UnityEngine
 		{
 			if (Object.IsNull(obj)) return;
 			if (obj is GameObject) DestroyGameObject((GameObject)obj);
-			else if (obj is Transform) Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
 			else if (obj is Component) {
 				var c = (Component)obj;
 				if (c is MonoBehaviour) Finish((MonoBehaviour)c);
@@ -460,7 +454,7 @@ namespace UnityEngine
 
 		// ---- coroutines and invokes ----
 
-		internal sealed class Routine
+		sealed class Routine
 		{
 			internal MonoBehaviour owner;
 			internal IEnumerator body;
@@ -489,11 +483,11 @@ namespace UnityEngine
 			var r = new Routine { owner = owner, body = body };
 			routines.Add(r);
 			Advance(r);
-			return new Coroutine { routine = r };
+			return new Coroutine();
 		}
 
 		// Runs to the next yield: null or a number waits a frame, WaitForSeconds that much game
-		// time, a Coroutine until it ends, anything else (WWW, AsyncOperation) a frame.
+		// time, anything else (WWW, AsyncOperation) a frame.
 		static void Advance(Routine r)
 		{
 			try {
@@ -516,7 +510,6 @@ namespace UnityEngine
 		{
 			if (r.frame >= Time.frames) return false;
 			if (r.wait is WaitForSeconds) return Time.now >= r.until - Eps;
-			if (r.wait is Coroutine) return ((Coroutine)r.wait).routine.done;
 			return true;
 		}
 
@@ -562,8 +555,7 @@ namespace UnityEngine
 					i.cancelled = true;
 					continue;
 				}
-				if (i.rate > 0) i.due += i.rate;
-				else i.cancelled = true;
+				i.due += i.rate;
 				Call(i.owner, m, null);
 			}
 			invokes.RemoveAll(i => i.cancelled);

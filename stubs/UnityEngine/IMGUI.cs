@@ -49,8 +49,6 @@ namespace UnityEngine
 		public GUIStyle button = new GUIStyle { name = "button" };
 		public GUIStyle[] customStyles = new GUIStyle[0];
 
-		static HashSet<string> missing = new HashSet<string>();
-
 		public GUIStyle FindStyle(string styleName)
 		{
 			if (string.Equals(styleName, "label", StringComparison.OrdinalIgnoreCase)) return label;
@@ -62,14 +60,10 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Unity warns about a missing style and draws with a stand-in one; warned once a name here.
+		// Unity draws a missing style with a stand-in one.
 		public GUIStyle GetStyle(string styleName)
 		{
-			GUIStyle s = FindStyle(styleName);
-			if (s != null) return s;
-			if (missing.Add(styleName))
-				Debug.LogWarning("Unable to find style '" + styleName + "' in skin '" + name + "'");
-			return new GUIStyle { name = styleName };
+			return FindStyle(styleName) ?? new GUIStyle { name = styleName };
 		}
 	}
 
@@ -240,7 +234,7 @@ namespace UnityEngine
 
 		internal static void BeginArea(Rect r)
 		{
-			Area root = Top;    // makes the screen area the bottom one
+			_ = Top;    // makes the screen area the bottom one
 			areas.Add(new Area { rect = r });
 		}
 

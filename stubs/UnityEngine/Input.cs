@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27, N = 110 }
+	public enum KeyCode { None = 0, N = 110 }
 
 	public enum TouchPhase { Began, Stationary, Ended, Canceled }
 
@@ -22,7 +22,6 @@ namespace UnityEngine
 		static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static Touch[] touchList = new Touch[0];
 		static Vector3 accel;
-		static DeviceOrientation orientation;
 
 		public static float GetAxisRaw(string axisName)
 		{
@@ -35,7 +34,8 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
 		public static Vector3 acceleration { get { return accel; } }
-		public static DeviceOrientation deviceOrientation { get { return orientation; } }
+		// The host has no way to turn the device.
+		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
 
 		// End of each frame: presses last one frame, a touch that began is held, an ended one goes.
 		internal static void EndFrame()
@@ -58,7 +58,6 @@ namespace UnityEngine
 			keysDown.Clear();
 			touchList = new Touch[0];
 			accel = Vector3.zero;
-			orientation = DeviceOrientation.Unknown;
 		}
 
 		internal static void SetAxis(string name, float value) { axes[name] = value; }
@@ -72,7 +71,6 @@ namespace UnityEngine
 		internal static void PressKey(KeyCode key) { keysDown.Add(key); }
 		internal static void SetTouches(Touch[] t) { touchList = t == null ? new Touch[0] : (Touch[])t.Clone(); }
 		internal static void SetAcceleration(Vector3 a) { accel = a; }
-		internal static void SetDeviceOrientation(DeviceOrientation o) { orientation = o; }
 	}
 
 	public static partial class EngineHost
@@ -86,6 +84,5 @@ namespace UnityEngine
 		// The touches of the next frame; Began turns Stationary after it, Ended and Canceled go.
 		public static void SetTouches(params Touch[] touches) { Input.SetTouches(touches); }
 		public static void SetAcceleration(Vector3 a) { Input.SetAcceleration(a); }
-		public static void SetDeviceOrientation(DeviceOrientation o) { Input.SetDeviceOrientation(o); }
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Object (null once destroyed), Instantiate, Destroy, FindObjectOfType, the serializer's defaults
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -95,14 +94,7 @@ namespace UnityEngine
 		internal static Object Copy(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject srcGo = original as GameObject;
-			if (ReferenceEquals(srcGo, null) && original is Component) srcGo = ((Component)original).go;
-			if (ReferenceEquals(srcGo, null)) {
-				Object copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-				copy.destroyed = false;
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject srcGo = (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			var pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = Build(srcGo, null, map, pairs);
@@ -112,7 +104,7 @@ namespace UnityEngine
 			root.transform.rotation = rotation;
 			foreach (GameObject g in EngineHost.Subtree(root))
 				if (g.Alive && g.activeInHierarchy) EngineHost.Activate(g);
-			return ReferenceEquals(original, srcGo) ? root : map[original];
+			return root;
 		}
 
 		static GameObject Build(GameObject src, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
@@ -177,15 +169,9 @@ namespace UnityEngine
 			return fieldCache[type] = list.ToArray();
 		}
 
-		static bool IsList(Type t)
-		{
-			return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
-		}
-
 		static bool Storable(Type t)
 		{
 			if (t.IsArray) return t.GetArrayRank() == 1 && Element(t.GetElementType());
-			if (IsList(t)) return Element(t.GetGenericArguments()[0]);
 			return Element(t);
 		}
 
@@ -219,7 +205,6 @@ namespace UnityEngine
 		{
 			if (t == typeof(string)) return "";
 			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-			if (IsList(t)) return Activator.CreateInstance(t);
 			if (IsClass(t) && depth < 7) {
 				object o = Activator.CreateInstance(t, true);
 				if (t.Assembly != Engine) ApplyDefaults(o, depth + 1);
@@ -240,12 +225,6 @@ namespace UnityEngine
 				Type et = vt.GetElementType();
 				Array dst = Array.CreateInstance(et, src.Length);
 				for (int i = 0; i < src.Length; i++) dst.SetValue(CopyValue(src.GetValue(i), et, map, depth), i);
-				return dst;
-			}
-			if (IsList(vt)) {
-				Type et = vt.GetGenericArguments()[0];
-				var dst = (IList)Activator.CreateInstance(vt);
-				foreach (object e in (IList)v) dst.Add(CopyValue(e, et, map, depth));
 				return dst;
 			}
 			if (vt.Assembly == Engine) return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);

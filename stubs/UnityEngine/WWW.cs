@@ -14,13 +14,7 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			if (url == null || !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) {
-				error = "Cannot connect to destination host";
-				return;
-			}
 			string path = url.Substring("file://".Length);
-			if (!File.Exists(path) && File.Exists(Uri.UnescapeDataString(path)))
-				path = Uri.UnescapeDataString(path);
 			if (!File.Exists(path)) {
 				error = "Couldn't open file " + path;
 				return;
