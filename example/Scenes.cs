@@ -402,11 +402,17 @@ public static class Scenes
 		GameObject weapon = Button(page, "Weapon", "Weapon", new Vector3(0, -2, 0), Msg(page, "SyncSettings", Go("AchievementsWeapons")));
 		a.PlayButton = play.transform;
 		a.WeaponButton = weapon.transform;
-		a.cursors = new GameObject[] {
+		a.cursors = Cursors(page, play, weapon);
+	}
+
+	// a chooser page's cursors: Next, Previous and Back, then its Play and its other page's button
+	static GameObject[] Cursors(GameObject page, GameObject play, GameObject other)
+	{
+		return new GameObject[] {
 			Button(page, "Next", ">", new Vector3(4, 0, 0), Msg(page, "Next")),
 			Button(page, "Previous", "<", new Vector3(-4, 0, 0), Msg(page, "Previous")),
 			Button(page, "Back", "Back", new Vector3(-3, -2, 0), Go("MainMenu")),
-			play, weapon,
+			play, other,
 		};
 	}
 
@@ -430,12 +436,7 @@ public static class Scenes
 		GameObject ship = Button(page, "Ship", "Ship", new Vector3(0, -2, 0), Msg(page, "SyncSettings", Go("Achievements")));
 		a.PlayButton = play.transform;
 		a.ShipButton = ship.transform;
-		a.cursors = new GameObject[] {
-			Button(page, "Next", ">", new Vector3(4, 0, 0), Msg(page, "Next")),
-			Button(page, "Previous", "<", new Vector3(-4, 0, 0), Msg(page, "Previous")),
-			Button(page, "Back", "Back", new Vector3(-3, -2, 0), Go("MainMenu")),
-			play, ship,
-		};
+		a.cursors = Cursors(page, play, ship);
 	}
 
 	static void SettingsPage(GameObject handler)
