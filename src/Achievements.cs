@@ -229,8 +229,8 @@ public class Achievements : MenuObject {
 		LeftWing = LeftWings[settings.BulletIndex];
 		RightWing = RightWings[settings.BulletIndex];
 
-		LeftWing.renderer.material = CurMaterials[settings.ShipIndex];
-		RightWing.renderer.material = CurMaterials[settings.ShipIndex];
+		LeftWing.renderer.material = CurMaterials[WingMaterial];
+		RightWing.renderer.material = CurMaterials[WingMaterial];
 
 		LeftWing.SetActive(true);
 		RightWing.SetActive(true);

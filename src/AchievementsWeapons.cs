@@ -189,9 +189,8 @@ public class AchievementsWeapons : MenuObject {
 			}
 		}
 
-		// The ship body takes a material from the weapon list, indexed by ShipIndex, so ShipIndex
-		// must stay below four.
-		ShipRoot.renderer.material = CurMaterials[settings.ShipIndex];
+		// The ship body keeps the chosen ship's material.
+		ShipRoot.renderer.material = settings.ShipMaterial;
 
 		LeftWing = LeftWings[settings.BulletIndex];
 		RightWing = RightWings[settings.BulletIndex];
@@ -299,8 +298,8 @@ public class AchievementsWeapons : MenuObject {
 		// is swallowed.
 		try
 		{
-			if(ShipRoot.renderer.material != CurMaterials[settings.ShipIndex])
-				ShipRoot.renderer.material = CurMaterials[settings.ShipIndex];
+			if(ShipRoot.renderer.sharedMaterial != settings.ShipMaterial)
+				ShipRoot.renderer.material = settings.ShipMaterial;
 		}
 		catch
 		{

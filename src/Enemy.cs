@@ -96,9 +96,9 @@ public class Enemy : MonoBehaviour {
 		// AUDIO_2_STEPS: halfway, moved aside by the music, then on to EndPoint.
 		movement.WayPoints = new Vector3[] {Vector3.Lerp(SpawnPoint, movement.EndPoint, 0.5f) + new Vector3(Shift(), 0, 0), movement.EndPoint};
 		movement.SinValue = SinValue;
-		// EnemyMovement steps SpeedMPS / deltaTime a frame, so this lasts FlightSeconds at 60
-		// frames a second (each of the two legs of AUDIO_2_STEPS half of it).
-		movement.SpeedMPS = 1.0f / (FlightSeconds * 60.0f * 60.0f);
+		// EnemyMovement steps SpeedMPS a second, so this lasts FlightSeconds (each of the two legs
+		// of AUDIO_2_STEPS half of it).
+		movement.SpeedMPS = 1.0f / FlightSeconds;
 		if (MovmentType == movt.AUDIO_2_STEPS) {
 			movement.SpeedMPS *= 2.0f;
 		}
@@ -149,7 +149,7 @@ public class Enemy : MonoBehaviour {
 	}
 	
 	void Update () {
-		// EnemyMovement divides by deltaTime, so a paused frame would throw it to EndPoint.
+		// A paused frame neither moves nor fires.
 		if (!flying || Time.deltaTime == 0 || level.EnemyFreeze) {
 			return;
 		}

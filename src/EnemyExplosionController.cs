@@ -19,7 +19,7 @@ public class EnemyExplosionController : MonoBehaviour
 		// that range is clamped.
 		audio.volume = Mathf.Clamp ((11 - transform.position.z) * 0.1f, 0.2f, 0.8f);
 		audio.clip = ExplosionClip;
-		audio.pan = transform.position.x * -0.15f;
+		audio.pan = transform.position.x * 0.15f;
 		// One semitone per unit of x, so x=12 plays an octave higher and x=-12 an octave lower.
 		audio.pitch = Mathf.Pow (2, transform.position.x / 12); // SEMITONE
 		audio.Play ();

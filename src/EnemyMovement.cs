@@ -20,12 +20,12 @@ public class EnemyMovement : MonoBehaviour
  
 	
 	/// <summary>
-	/// TimePosition divides by deltaTime, so the step grows as the frame rate rises. Lerp clamps it
-	/// at 1, which holds the enemy at EndPoint.
+	/// TimePosition advances SpeedMPS a second, whatever the frame rate. Lerp clamps it at 1, which
+	/// holds the enemy at EndPoint.
 	/// </summary>
 	public void MovementStreight(float freqShift, float SpeedTimeFreq){
  
-		TimePosition += SpeedMPS / Time.deltaTime;
+		TimePosition += SpeedMPS * Time.deltaTime;
 		
 		
 		tmpPos = Vector3.Lerp(SpawnPoint, EndPoint, TimePosition);
@@ -35,7 +35,7 @@ public class EnemyMovement : MonoBehaviour
 	
 	public void MovementAudioXLeft(float freqShift, float SpeedTimeFreq){
  
-		TimePosition += SpeedMPS / Time.deltaTime;
+		TimePosition += SpeedMPS * Time.deltaTime;
 		
 		
 		tmpPos = Vector3.Lerp(SpawnPoint, EndPoint, TimePosition);
@@ -45,7 +45,7 @@ public class EnemyMovement : MonoBehaviour
 	
 	public void MovementAudioXRight(float freqShift, float SpeedTimeFreq){
  
-		TimePosition += SpeedMPS / Time.deltaTime;
+		TimePosition += SpeedMPS * Time.deltaTime;
 		
 		
 		tmpPos = Vector3.Lerp(SpawnPoint, EndPoint, TimePosition);
@@ -55,7 +55,7 @@ public class EnemyMovement : MonoBehaviour
 	
 	public void MovementAudioYUp(float freqShift, float SpeedTimeFreq){
  
-		TimePosition += SpeedMPS / Time.deltaTime;
+		TimePosition += SpeedMPS * Time.deltaTime;
 		
 		
 		tmpPos = Vector3.Lerp(SpawnPoint, EndPoint, TimePosition);
@@ -65,7 +65,7 @@ public class EnemyMovement : MonoBehaviour
 	
 	public void MovementAudioYDown(float freqShift, float SpeedTimeFreq){
  
-		TimePosition += SpeedMPS / Time.deltaTime;
+		TimePosition += SpeedMPS * Time.deltaTime;
 		
 		
 		
@@ -81,7 +81,7 @@ public class EnemyMovement : MonoBehaviour
 	
 	public void MovementAudioSinXLeft(float freqShift, float SpeedTimeFreq){
  
-		TimePosition += SpeedMPS / Time.deltaTime;
+		TimePosition += SpeedMPS * Time.deltaTime;
 		
 		
 		tmpPos = Vector3.Lerp(SpawnPoint, EndPoint, TimePosition);
@@ -94,7 +94,7 @@ public class EnemyMovement : MonoBehaviour
 		
 	public void MovementAudioSinXRight(float freqShift, float SpeedTimeFreq){
  
-		TimePosition += SpeedMPS / Time.deltaTime;
+		TimePosition += SpeedMPS * Time.deltaTime;
 		
 		tmpPos = Vector3.Lerp(SpawnPoint, EndPoint, TimePosition);
 		tmpPos.y += freqShift;
@@ -105,7 +105,7 @@ public class EnemyMovement : MonoBehaviour
 	
 	public void MovementAudioSinYLeft(float freqShift, float SpeedTimeFreq){
  
-		TimePosition += SpeedMPS / Time.deltaTime;
+		TimePosition += SpeedMPS * Time.deltaTime;
 		
 		tmpPos = Vector3.Lerp(SpawnPoint, EndPoint, TimePosition);
 		tmpPos.x -= freqShift;		
@@ -116,7 +116,7 @@ public class EnemyMovement : MonoBehaviour
 		
 	public void MovementAudioSinYRight(float freqShift, float SpeedTimeFreq){
  
-		TimePosition += SpeedMPS / Time.deltaTime;
+		TimePosition += SpeedMPS * Time.deltaTime;
 		
 		tmpPos = Vector3.Lerp(SpawnPoint, EndPoint, TimePosition);
 		tmpPos.x += freqShift;		
@@ -140,7 +140,7 @@ public class EnemyMovement : MonoBehaviour
 			TimePosition = 0;
 			
 		}
-		TimePosition += SpeedMPS / Time.deltaTime;
+		TimePosition += SpeedMPS * Time.deltaTime;
 		
 		tmpPos = Vector3.Lerp(tmpStartPos, tmpEndPos, TimePosition);
 		transform.position = tmpPos;

@@ -69,7 +69,7 @@ public class Galaxian : MonoBehaviour
 	void Update ()
 	{		
 		
-		if(!realStart){return;}
+		if(!realStart || AlreadyDead){return;}
 		if(!anim.isPlaying){
 			anim.Play("idle1");
 		}
@@ -214,7 +214,7 @@ public class Galaxian : MonoBehaviour
 	void OnTriggerEnter (Collider other){
 		
 		//check if ttht we are behind the firth line
-		if (transform.position.z > 6.5f){
+		if (transform.position.z > 6.5f || AlreadyDead){
 			return;
 		}
 		

@@ -33,11 +33,10 @@ public class GameSettings : MenuObject
 			cursors[i].SetActive(true);
 		}
 	
-	// Each pass toggles every SkinnedMeshRenderer under this object, not the SkinnedObj entries;
-	// an empty array toggles none.
+	// Each pass toggles the SkinnedMeshRenderers under one SkinnedObj entry.
 	for(int j=0;j<SkinnedObj.Length;j++)
 	{
-		SkinnedMeshRenderer[] skinnedObjs=GetComponentsInChildren<SkinnedMeshRenderer>();
+		SkinnedMeshRenderer[] skinnedObjs=SkinnedObj[j].GetComponentsInChildren<SkinnedMeshRenderer>();
 		foreach(SkinnedMeshRenderer s in skinnedObjs)
 			s.enabled=true;
 	}	
@@ -60,7 +59,7 @@ public class GameSettings : MenuObject
 		
 		for(int j=0;j<SkinnedObj.Length;j++)
 		{
-			SkinnedMeshRenderer[] skinnedObjs=GetComponentsInChildren<SkinnedMeshRenderer>();
+			SkinnedMeshRenderer[] skinnedObjs=SkinnedObj[j].GetComponentsInChildren<SkinnedMeshRenderer>();
 			foreach(SkinnedMeshRenderer s in skinnedObjs)
 				s.enabled=false;
 		}

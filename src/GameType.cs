@@ -27,7 +27,7 @@ public class GameType : MenuObject
 		}
 		for(int j=0;j<SkinnedObj.Length;j++)
 		{
-			SkinnedMeshRenderer[] skinnedObjs=GetComponentsInChildren<SkinnedMeshRenderer>();
+			SkinnedMeshRenderer[] skinnedObjs=SkinnedObj[j].GetComponentsInChildren<SkinnedMeshRenderer>();
 			foreach(SkinnedMeshRenderer s in skinnedObjs)
 				s.enabled=true;
 		}		
@@ -43,7 +43,7 @@ public class GameType : MenuObject
 		
 		for(int j=0;j<SkinnedObj.Length;j++)
 		{
-			SkinnedMeshRenderer[] skinnedObjs=GetComponentsInChildren<SkinnedMeshRenderer>();
+			SkinnedMeshRenderer[] skinnedObjs=SkinnedObj[j].GetComponentsInChildren<SkinnedMeshRenderer>();
 			foreach(SkinnedMeshRenderer s in skinnedObjs)
 				s.enabled=false;
 		}
@@ -64,7 +64,7 @@ public class GameType : MenuObject
 
 		for(int j=0;j<SkinnedObj.Length;j++)
 		{
-			SkinnedMeshRenderer[] skinnedObjs=GetComponentsInChildren<SkinnedMeshRenderer>();
+			SkinnedMeshRenderer[] skinnedObjs=SkinnedObj[j].GetComponentsInChildren<SkinnedMeshRenderer>();
 			foreach(SkinnedMeshRenderer s in skinnedObjs)
 				s.enabled=true;
 		}

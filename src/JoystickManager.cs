@@ -52,16 +52,14 @@ public class JoystickManager : MonoBehaviour {
 			// create the UIButton with up and down image states
 			shootButton = UIButton.create( "shot.png", "shotA.png", 0, 0 );
 			shootButton.positionFromBottomRight( 0, 0 );
-			// Shooting is ignored while the shield is held, so fire and shield never run together.
+			// Shooting can't start while the shield is held; releasing the button always stops it.
 			shootButton.onTouchDown += ( btn ) => {
 				if(shieldActive == false) {
 					Player.ShootAutoOn();
 				} 
 			};
 			shootButton.onTouchUp += ( btn ) => {
-				if(shieldActive == false) {
-					Player.ShootAutoOff();
-				}
+				Player.ShootAutoOff();
 			};
 
 			shieldButton = UIButton.create( "shield.png", "shieldA.png", 0, 0 );
@@ -115,9 +113,7 @@ public class JoystickManager : MonoBehaviour {
 				} 
 			};
 			shootButton.onTouchUp += ( btn ) => {
-				if(shieldActive == false) {
-					Player.ShootAutoOff();
-				}
+				Player.ShootAutoOff();
 			};
 			
 			shieldButton = UIButton.create( "shield.png", "shieldA.png", 0, 0 );

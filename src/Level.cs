@@ -264,8 +264,8 @@ public class Level : MonoBehaviour {
 	
 		yield return new WaitForSeconds(2);
 		// Once the pop-up ends, the score text is refreshed, which also picks up any change made
-		// while it was shown.
-		score.text=string.Format("Score {0}",scoreCounter);
+		// while it was shown; after a level end or game over it stays cleared.
+		if (!EndBanner) {score.text=string.Format("Score {0}",scoreCounter);}
 		Emo[number].hidden=true;
 		bonus.hidden=true;
 		EmoIndex=-1;

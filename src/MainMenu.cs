@@ -72,7 +72,7 @@ public class MainMenu : MenuObject
 			}
 		}
 		for (int i = 0; i < SkinnedObj.Length; i++){
-			SkinnedMeshRenderer[] smRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();
+			SkinnedMeshRenderer[] smRenderers = SkinnedObj[i].GetComponentsInChildren<SkinnedMeshRenderer>();
 			foreach(SkinnedMeshRenderer smr in smRenderers) 
 				smr.enabled = true;
 		}
@@ -104,7 +104,7 @@ public class MainMenu : MenuObject
 			MainMenuObj[i].SetActive(false);	// Hide the dude etc
 			
 		for (int i = 0; i < SkinnedObj.Length; i++){
-			SkinnedMeshRenderer[] smRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();
+			SkinnedMeshRenderer[] smRenderers = SkinnedObj[i].GetComponentsInChildren<SkinnedMeshRenderer>();
 			foreach(SkinnedMeshRenderer smr in smRenderers) 
 				smr.enabled = false;
 		}

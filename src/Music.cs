@@ -133,8 +133,8 @@ public class Music : MonoBehaviour {
             FreqVal[ (int) freq.MEDIUM1		] 	= BandVol(1024, 2048);
             FreqVal[ (int) freq.VOICE		] 	= BandVol(2048, 4096);
             FreqVal[ (int) freq.VOICE1		] 	= BandVol(4096, 8192);
-            FreqVal[ (int) freq.HIGH		] 	= BandVol(6192, 16384);
-            FreqVal[ (int) freq.HIGH1		] 	= BandVol(9384, 20000);
+            FreqVal[ (int) freq.HIGH		] 	= BandVol(8192, 16384);
+            FreqVal[ (int) freq.HIGH1		] 	= BandVol(16384, 20000);
         }
 	}
 }

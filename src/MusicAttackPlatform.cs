@@ -6,7 +6,7 @@ public class MusicAttackPlatform : MonoBehaviour {
 	public	string AppleScene ;
 	
 	void LoadLevelAdditive(){
-        // Adds AppleScene to the current scene without unloading what is loaded.
-        Application.LoadLevelAdditive(AppleScene);
+        // Adds the platform's scene to the current scene without unloading what is loaded.
+        Application.LoadLevelAdditive(Settings.instance.IsAndroid ? AndroidScene : AppleScene);
 	}
 }

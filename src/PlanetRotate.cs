@@ -48,6 +48,7 @@ class PlanetRotate : MonoBehaviour {
 		tmpRotation.z = tmpRotation.z + ( rotationAmountRot * Time.deltaTime );
 		if (tmpRotation.z > 360){tmpRotation.z -= 360;}
 		else if (tmpRotation.z < 360){tmpRotation.z += 360;}
+		transform.eulerAngles = tmpRotation ;
     	
 		LoadEvent();
 
@@ -58,8 +59,8 @@ class PlanetRotate : MonoBehaviour {
 	}
 	
 	void LoadEvent() {
-      // Locked levels ignore the click or tap.
-      if( ! settings.LevelLock[ LevelNumber ] ) {
+      // Locked levels ignore the click or tap, and so does a level already loading.
+      if( ! settings.LevelLock[ LevelNumber ] && ! LevelLoading ) {
         Camera.mainCamera.transform.SendMessage("CloseAdLoaded");	// Tell other MonoBehaviors we're showing the TextPane so they should back off
 		
 		// Loads the level in the background while the camera flies toward the planet.

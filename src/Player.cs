@@ -423,14 +423,16 @@ class Player : MonoBehaviour
 	public bool ShieldOn()
 	{
 		// Turning the shield on moves collisions from the ship's collider to the shield's, and it
-		// fails if the shield is empty, already active or the ship is inactive.
+		// fails if the shield is empty, already active or the ship is inactive. A drain left waiting
+		// from the last time is stopped, so only one runs.
 		if(ShieldCurrent > 0.0f && !isShieldActive && gameObject.activeSelf) {
 			isShieldActive = true;
 			collider.enabled = false;
 			ShieldObject.renderer.enabled = true;
 			ShieldObject.collider.enabled = true;
 
-			StartCoroutine(ShieldConsumer());
+			StopCoroutine("ShieldConsumer");
+			StartCoroutine("ShieldConsumer");
 			
 			return true;
 		}

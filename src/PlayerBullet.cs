@@ -118,11 +118,11 @@ class PlayerBullet : MonoBehaviour
 			SetDirection = false;
 		}
 
-		// Lerp clamps at 1, so the bullet stops exactly on the target, and the z equality below
-		// then holds and destroys it.
+		// Lerp clamps at 1, so the bullet stops on the target, and is destroyed once its flight
+		// time is over.
 		transform.position = Vector3.Lerp(SpawnPosition, TargetPosition, tt/VelocityOffset);
 		
-		if(transform.position.z == TargetPosition.z) {
+		if(tt >= VelocityOffset) {
 			Destroy(gameObject);
 		}
 	}

@@ -19,7 +19,7 @@ public class PlayerExplosion : MonoBehaviour {
 
 		// Horizontal position of the clip: left is left, right is right,
 		// auto-panning as the camera moves!
-		audio .pan = transform.position.x * (-0.15f);
+		audio .pan = transform.position.x * 0.15f;
 
 		// Depending on horizontal position, raise or lower the pitch of the clip
 		// to create a variation between the explosions.

@@ -24,7 +24,7 @@ public class SplashMenu : MenuObject {
 			bgobjects[i].SetActive(true);
 		}
 		for (int i = 0; i < SkinnedObj.Length; i++){
-            SkinnedMeshRenderer[] smRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();
+            SkinnedMeshRenderer[] smRenderers = SkinnedObj[i].GetComponentsInChildren<SkinnedMeshRenderer>();
 			foreach(SkinnedMeshRenderer smr in smRenderers) 
 				smr.enabled = true;
 		}
@@ -53,7 +53,7 @@ public class SplashMenu : MenuObject {
 				bgobjects[i].SetActive(true);
 			}
 			for (int i = 0; i < SkinnedObj.Length; i++){
-				SkinnedMeshRenderer[] smRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();
+				SkinnedMeshRenderer[] smRenderers = SkinnedObj[i].GetComponentsInChildren<SkinnedMeshRenderer>();
 				foreach(SkinnedMeshRenderer smr in smRenderers) 
 					smr.enabled = true;
 			}

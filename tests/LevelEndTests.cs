@@ -101,6 +101,13 @@ public class LevelEndTests : Game
 		Hit(g);
 		Assert.True(Playing(g, "death_1"));
 		Assert.Contains("ui text: Score 5000", Screen());
+		Vector3 at = g.transform.position;
+		Hit(g); // one more during its death: the bullet flies on, and the galaxian stays put
+		GameObject shot = GameObject.Find("Shot");
+		Assert.NotNull(shot);
+		UnityEngine.Object.Destroy(shot);
+		Wait(0.3f);
+		Assert.Equal(at, g.transform.position);
 		Assert.DoesNotContain("text MusicInvaders", Screen());
 		foreach (GameObject x in all.Where(x => x != g)) { Hit(x); Hit(x); Hit(x); }
 		Assert.Contains("text MusicInvaders", Screen());
@@ -148,7 +155,7 @@ public class LevelEndTests : Game
 
 	[Theory]
 	[InlineData(true, 0, 3, 0.8f, 0, 1)]
-	[InlineData(false, 12, 9, 0.2f, -1, 2)]
+	[InlineData(false, 12, 9, 0.2f, 1, 2)]
 	public void ExplosionSoundFollowsItsPlace(bool enemy, float x, float z, float volume, float pan, float pitch)
 	{
 		Start("Level1");
@@ -183,12 +190,14 @@ public class LevelEndTests : Game
 		Assert.True(UIToolkitHost.TouchDown("shot.png"));
 		Wait(0.1f);
 		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(PlayerBullet)));
-		UIToolkitHost.TouchUp("shot.png");
 		Player p = Find<Player>("Player1");
 		Assert.True(UIToolkitHost.TouchDown("shield.png"));
 		Assert.True(p.ShieldObject.renderer.enabled);
+		UIToolkitHost.TouchUp("shot.png"); // released behind the shield: firing stops all the same
 		UIToolkitHost.TouchUp("shield.png");
 		Assert.False(p.ShieldObject.renderer.enabled);
+		Wait(0.8f);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(PlayerBullet)));
 		Die();
 		x = ship.position.x;
 		Wait(0.25f);

@@ -162,6 +162,13 @@ public class LevelPlayTests : Game
 		Wait(0.5f);
 		Assert.False(GameObject.Find("Shield0").renderer.enabled);
 		Assert.Contains("ui bar: shieldbar.png 0.9", Screen());
+		Hold("Shield", true);
+		EngineHost.Step();
+		Hold("Shield", false);
+		Wait(0.12f);
+		Hold("Shield", true);   // off and on again within 0.2 s: still one drain
+		Wait(0.45f);
+		Assert.Contains("ui bar: shieldbar.png 0.82", Screen());   // 88, then 86, 84, 82
 	}
 
 	[Theory]
@@ -265,6 +272,11 @@ public class LevelPlayTests : Game
 		Wait(0.375f);
 		Assert.Equal(z + 3, b.transform.position.z, 1);
 		Wait(0.4f);
+		Assert.Empty(All("Bullet0(Clone)"));
+		// fanned from a z where start plus distance doesn't round back to the target's z
+		b = (GameObject)Object.Instantiate(Find<Player>("Player1").ShootDesc1.bullet[0], new Vector3(0, 3, -0.6200511f), Quaternion.identity);
+		b.SendMessage("SetFarLeft");
+		Wait(0.8f);
 		Assert.Empty(All("Bullet0(Clone)"));
 	}
 

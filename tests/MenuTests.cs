@@ -21,12 +21,16 @@ public class MenuTests : Game
 	{
 		PlayerPrefs.SetInt("Score", 1500);
 		Start("Menu");
+		SkinnedMeshRenderer model = Find<SkinnedMeshRenderer>("TrackModel");
+		Find<SplashMenu>("SplashMenu").SkinnedObj = new GameObject[] { model.gameObject }; // a model outside the splash
 		Wait(2.9f);
 		Assert.False(Shown("Score"));
+		Assert.False(model.enabled);
 		Assert.Contains("Music Invaders", Screen());
 		Wait(0.2f);
 		Assert.Equal("Score\r\n1500", Text("Score"));
 		Assert.True(Shown("Play"));
+		Assert.True(model.enabled);
 	}
 
 	[Theory]
@@ -182,6 +186,9 @@ public class MenuTests : Game
 		PlayerPrefs.SetInt("WeaponLock2", 0);
 		Menu();
 		EngineHost.Click("Weapons");
+		int copies = Material.copies;
+		Wait(0.5f);
+		Assert.Equal(copies, Material.copies); // the ship's material is not copied every frame
 		Assert.Equal("Laser\r\nStatus: unlocked", Text("WeaponTitle"));
 		Assert.Equal("Power \r\n10\r\nSpeed \r\n4", Text("WeaponDesc"));
 		EngineHost.Click("Previous");
@@ -275,8 +282,11 @@ public class MenuTests : Game
 		EngineHost.Click("Back");
 		EngineHost.Click("Play");
 		Assert.Equal("Menu", Application.loadedLevelName);
+		SkinnedMeshRenderer model = Find<SkinnedMeshRenderer>("TrackModel");
+		Find<SplashMenu>("SplashMenu").SkinnedObj = new GameObject[] { model.gameObject };
 		EngineHost.Step();
 		Assert.True(Shown("Score"));
+		Assert.True(model.enabled);
 	}
 
 	[Fact]

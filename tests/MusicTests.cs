@@ -43,6 +43,19 @@ public class MusicTests : Game
 		Assert.True(Music().audio.isPlaying);
 	}
 
+	[Fact]
+	public void AndroidLoadsItsOwnScene()
+	{
+		Options.Platform = "Android";
+		Start("Menu");
+		Wait(3.5f);
+		EngineHost.Click("Music");
+		Find<MusicAttackPlatform>("MusicAttackPlatform").AndroidScene = "Mp3Finder";
+		EngineHost.Click("MusicAttack");
+		EngineHost.Step();
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(Mp3FileFinder)));
+	}
+
 	[Theory]
 	[InlineData(null)]      // empty pick
 	[InlineData("bad.wav")] // export fails

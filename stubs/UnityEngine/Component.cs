@@ -55,6 +55,17 @@ namespace UnityEngine
 			return EngineHost.StartRoutine(this, routine);
 		}
 
+		// By name: only such a coroutine can be stopped by StopCoroutine.
+		public Coroutine StartCoroutine(string methodName)
+		{
+			return EngineHost.StartRoutine(this, EngineHost.CallNamed(this, methodName) as IEnumerator, methodName);
+		}
+
+		public void StopCoroutine(string methodName)
+		{
+			EngineHost.StopRoutines(this, methodName);
+		}
+
 		public void StopAllCoroutines()
 		{
 			EngineHost.StopRoutines(this);

@@ -391,7 +391,7 @@ namespace UnityEngine
 			}
 		}
 
-		static object CallNamed(MonoBehaviour mb, string name)
+		internal static object CallNamed(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name, 0);
 			return m == null ? null : Call(mb, m, null);
@@ -458,6 +458,7 @@ namespace UnityEngine
 		{
 			internal MonoBehaviour owner;
 			internal IEnumerator body;
+			internal string name;
 			internal object wait;
 			internal double until;
 			internal int frame;
@@ -473,14 +474,14 @@ namespace UnityEngine
 			internal bool cancelled;
 		}
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator body)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator body, string name = null)
 		{
 			if (body == null) return null;
 			if (owner.destroyed || !owner.go.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var r = new Routine { owner = owner, body = body };
+			var r = new Routine { owner = owner, body = body, name = name };
 			routines.Add(r);
 			Advance(r);
 			return new Coroutine();
@@ -523,10 +524,10 @@ namespace UnityEngine
 			routines.RemoveAll(r => r.done);
 		}
 
-		internal static void StopRoutines(MonoBehaviour owner)
+		internal static void StopRoutines(MonoBehaviour owner, string name = null)
 		{
 			foreach (Routine r in routines)
-				if (ReferenceEquals(r.owner, owner))
+				if (ReferenceEquals(r.owner, owner) && (name == null || r.name == name))
 					r.done = true;
 		}
 

@@ -20,6 +20,10 @@ namespace UnityEngine
 			set { mat = value; own = false; }
 		}
 
+		public Material sharedMaterial {
+			get { return mat; }
+		}
+
 		internal override void AfterClone() { own = false; }
 
 		// The box of the transform's position and lossy scale (a unit cube shape).
@@ -51,8 +55,12 @@ namespace UnityEngine
 		{
 		}
 
+		// Copies made so far, for the tests.
+		internal static int copies;
+
 		public Material(Material source)
 		{
+			copies++;
 			color = source.color;
 			name = source.name;
 		}
