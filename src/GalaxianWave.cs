@@ -26,8 +26,7 @@ public class GalaxianWave : MonoBehaviour
 		if(settings && settings.GalaxianReplace && settings.MusicAttackClip){
 			// A replacement attack track moves the wave to 20 s before that track ends. The flag
 			// is cleared so this happens only once.
-			float st = settings.MusicAttackClip.length - 20;
-			SpawnSecond = st;
+			SpawnSecond = settings.MusicAttackClip.length - 20;
 			settings.GalaxianReplace = false;
 		}
 		

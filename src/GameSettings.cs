@@ -16,8 +16,7 @@ public class GameSettings : MenuObject
 		// Settings.instance may not exist yet, so the clip is cleared only when it does.
 		if (Settings.instance != null)
 		{
-			Settings s = (Settings)Settings.instance;
-			s.MusicAttackClip = null;
+			Settings.instance.MusicAttackClip = null;
 		}	
 		
 	
@@ -44,7 +43,6 @@ public class GameSettings : MenuObject
 
 	public override void Hide()
 	{
-		Settings settings = (Settings)Settings.instance;
 		Camera.mainCamera.transform.SendMessage("CloseAdLoaded");
 		for (int i = 0; i < planets.Length; i++)
 		{

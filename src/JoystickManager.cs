@@ -83,19 +83,19 @@ public class JoystickManager : MonoBehaviour {
 			mvleftButton.onTouchUp += ( btn ) => {
 				// Movement flags are set by message rather than directly, so they reach any
 				// component on this object with these handlers.
-				transform.SendMessage("SetAndroidLeftActive", (object)false);
+				transform.SendMessage("SetAndroidLeftActive", false);
 			};
 			mvleftButton.onTouchDown += ( btn ) => {
-				transform.SendMessage("SetAndroidLeftActive", (object)true);
+				transform.SendMessage("SetAndroidLeftActive", true);
 			};
 
 			mvrightButton = UIButton.create( "right.png", "rightA.png", 0, 0 );
 			mvrightButton.positionFromBottomLeft( 0, 0.11F );
 			mvrightButton.onTouchUp += ( btn ) => {
-				transform.SendMessage("SetAndroidRightActive", (object)false);
+				transform.SendMessage("SetAndroidRightActive", false);
 			};
 			mvrightButton.onTouchDown += ( btn ) => {
-				transform.SendMessage("SetAndroidRightActive", (object)true);
+				transform.SendMessage("SetAndroidRightActive", true);
 			};
 
 

@@ -189,8 +189,7 @@ public class Level : MonoBehaviour {
 		
 	IEnumerator Welcome() {
 		yield return new WaitForSeconds(0.2f);
-		string msg=IntroText;
-		InfoWin.SendMessage("ShowMessage",msg);
+		InfoWin.SendMessage("ShowMessage",IntroText);
 	}
 	
 	IEnumerator EndPoints(string unlocks) {
@@ -441,7 +440,7 @@ public class Level : MonoBehaviour {
 		yield return new WaitForSeconds(1);
 		
 		try {
-			GoogleAnalyticsHelper.Instance.LogEvent("GameOver", Application.loadedLevelName.ToString(), Application.loadedLevelName.ToString(), SystemInfo.deviceModel.ToString(), scoreCounter);
+			GoogleAnalyticsHelper.Instance.LogEvent("GameOver", Application.loadedLevelName, Application.loadedLevelName, SystemInfo.deviceModel, scoreCounter);
 		} catch {}
 		
 		yield return new WaitForSeconds(1);
@@ -453,7 +452,7 @@ public class Level : MonoBehaviour {
 		yield return new WaitForSeconds(1);
 		
 		try {
-			GoogleAnalyticsHelper.Instance.LogEvent("LevelEnd", Application.loadedLevelName.ToString(), Application.loadedLevelName.ToString(), SystemInfo.deviceModel.ToString(), scoreCounter);
+			GoogleAnalyticsHelper.Instance.LogEvent("LevelEnd", Application.loadedLevelName, Application.loadedLevelName, SystemInfo.deviceModel, scoreCounter);
 		} catch {}
 		yield return new WaitForSeconds(1);
 	}

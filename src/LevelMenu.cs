@@ -14,8 +14,7 @@ public class LevelMenu : MenuObject
 		// The clip is cleared only if Settings already exists.
 		if (Settings.instance != null)
 		{
-			Settings s = (Settings) Settings.instance;
-			s.MusicAttackClip = null;
+			Settings.instance.MusicAttackClip = null;
 		}
 		
 		

@@ -41,14 +41,14 @@ public class MainMenu : MenuObject
 				else {
 					if(settings.IsApple) {
 						TapjoyCurrencyText.SetActive(true);
-						TapjoyCurrencyTextMesh = TapjoyCurrencyTextMesh.GetComponent<TextMesh>() as TextMesh;
+						TapjoyCurrencyTextMesh = TapjoyCurrencyTextMesh.GetComponent<TextMesh>();
 						TapjoyCurrencyTextMesh.text = string.Format("Starcoins " + settings.starcoins);
 						// Refreshes the coin text after 1 s and then every 20 s.
 						InvokeRepeating("UpdateStarcoins", 1f, 20f);
 					}
 					if(settings.IsAndroid) {
 						TapjoyCurrencyText.SetActive(true);
-						TapjoyCurrencyTextMesh = TapjoyCurrencyTextMesh.GetComponent<TextMesh>() as TextMesh;
+						TapjoyCurrencyTextMesh = TapjoyCurrencyTextMesh.GetComponent<TextMesh>();
 						TapjoyCurrencyTextMesh.text = string.Format("Starcoins " + settings.starcoins);
 						InvokeRepeating("UpdateStarcoins", 1f, 20f);
 					}
@@ -78,7 +78,7 @@ public class MainMenu : MenuObject
 		}
 		// ScoreObject is optional. Without it no score text is written.
 		if(ScoreObject!=null){
-			ScoreMesh = ScoreObject.GetComponent<TextMesh>() as TextMesh;
+			ScoreMesh = ScoreObject.GetComponent<TextMesh>();
 			// Gives two lines, e.g. "Score" and then "1500".
 			ScoreMesh.text = string.Format("Score\r\n{0}",settings.Score);
 		}
@@ -89,7 +89,7 @@ public class MainMenu : MenuObject
 	/// the Settings object.
 	/// </summary>
 	void UpdateStarcoins(){
-				TapjoyCurrencyTextMesh = TapjoyCurrencyTextMesh.GetComponent<TextMesh>() as TextMesh;
+				TapjoyCurrencyTextMesh = TapjoyCurrencyTextMesh.GetComponent<TextMesh>();
 				TapjoyCurrencyTextMesh.text = string.Format("Starcoins " + settings.starcoins);
 				settings.transform.SendMessage("UpdateStarcoins");
 	}

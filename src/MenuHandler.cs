@@ -16,8 +16,8 @@ public class MenuHandler : MonoBehaviour {
 		Time.timeScale = 1.0f ;
 		Menus	= new Hashtable() ;
 		
-		mainMenu	=	gameObject.GetComponentInChildren<MainMenu>() as MainMenu ;
-		splashMenu	=	gameObject.GetComponentInChildren<SplashMenu>() as SplashMenu ;
+		mainMenu	=	gameObject.GetComponentInChildren<MainMenu>() ;
+		splashMenu	=	gameObject.GetComponentInChildren<SplashMenu>() ;
 		// The splash calls back into the handler, so it needs these references before its Show
 		// runs.
 		splashMenu.menuHandler	=	this ;
@@ -27,16 +27,16 @@ public class MenuHandler : MonoBehaviour {
 		// throws on a duplicate key.
 		Menus.Add("SplashMenu",	splashMenu ) ;
 		Menus.Add("MainMenu",	mainMenu ) ;
-		Menus.Add("GameType",	gameObject.GetComponentInChildren<GameType>() as GameType) ;
-		Menus.Add("LevelMenu",	gameObject.GetComponentInChildren<LevelMenu>() as LevelMenu )  ;
-		Menus.Add("LevelMenu1",	gameObject.GetComponentInChildren<LevelMenu1>() as LevelMenu1 )  ;
-		Menus.Add("LevelMenu2",	gameObject.GetComponentInChildren<LevelMenu2>() as LevelMenu2 )  ;
-		Menus.Add("LevelMenu3",	gameObject.GetComponentInChildren<LevelMenu3>() as LevelMenu3 )  ;
-		Menus.Add("LevelMenu4",	gameObject.GetComponentInChildren<LevelMenu4>() as LevelMenu4 )  ;
-		Menus.Add("Achievements",gameObject.GetComponentInChildren<Achievements>() as Achievements) ;
-		Menus.Add("AchievementsWeapons",gameObject.GetComponentInChildren<AchievementsWeapons>() as AchievementsWeapons) ;
-		Menus.Add("Credits",	gameObject.GetComponentInChildren<Credits>() as Credits) ;
-		Menus.Add("GameSettings",	gameObject.GetComponentInChildren<GameSettings>() as GameSettings) ;
+		Menus.Add("GameType",	gameObject.GetComponentInChildren<GameType>()) ;
+		Menus.Add("LevelMenu",	gameObject.GetComponentInChildren<LevelMenu>() )  ;
+		Menus.Add("LevelMenu1",	gameObject.GetComponentInChildren<LevelMenu1>() )  ;
+		Menus.Add("LevelMenu2",	gameObject.GetComponentInChildren<LevelMenu2>() )  ;
+		Menus.Add("LevelMenu3",	gameObject.GetComponentInChildren<LevelMenu3>() )  ;
+		Menus.Add("LevelMenu4",	gameObject.GetComponentInChildren<LevelMenu4>() )  ;
+		Menus.Add("Achievements",gameObject.GetComponentInChildren<Achievements>()) ;
+		Menus.Add("AchievementsWeapons",gameObject.GetComponentInChildren<AchievementsWeapons>()) ;
+		Menus.Add("Credits",	gameObject.GetComponentInChildren<Credits>()) ;
+		Menus.Add("GameSettings",	gameObject.GetComponentInChildren<GameSettings>()) ;
 		
 		ActiveMenu = Menus["SplashMenu"] as MenuObject ;
 		ActiveMenu.Show();

@@ -7,7 +7,7 @@ public class MenuText : MonoBehaviour {
 		
 	// Use this for initialization
 	void Start () {
-		meshRenderer	= GetComponent<MeshRenderer>() as MeshRenderer ;
+		meshRenderer	= GetComponent<MeshRenderer>() ;
         // Draws with the font's own material, then tints it. Alpha is forced to 1 so the text
         // can't be invisible.
         meshRenderer.material	= GetComponent<TextMesh>().font.material ;

@@ -64,7 +64,7 @@ public class Music : MonoBehaviour {
 
 		settings	=	FindObjectOfType(typeof(Settings)) as Settings ;
 		
-		freqData    = new float[1024];
+		freqData    = new float[nSamples];
 		FreqVal		= new float[ 8 ] ;
 		FreqStats	= new float[ 8 ] ;
 		FreqMax		= new float[ 8 ] ;

@@ -456,7 +456,7 @@ class Player : MonoBehaviour
 				break;
 			}
 			// Bar value is a 0..1 fraction: 64 points shows as 0.64.
-			level.ShieldBarUpdate(ShieldCurrent / 100);
+			level.ShieldBarUpdate(ShieldCurrent / ShieldFull);
 			yield return new WaitForSeconds(0.2f);
 		} while(isShieldActive);
 	}
@@ -566,7 +566,7 @@ class Player : MonoBehaviour
 		if(ShieldCurrent > ShieldFull) {
 			ShieldCurrent = ShieldFull;
 		}
-		level.ShieldBarUpdate(ShieldCurrent / 100.0f);
+		level.ShieldBarUpdate(ShieldCurrent / ShieldFull);
 		animation.CrossFade("rotx");
 	}
 }

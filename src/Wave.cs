@@ -84,7 +84,7 @@ public class Wave : MonoBehaviour {
 		
 		// The start x is random but biased left by the row width (EnemiesPerLine * extent * 2.3),
 		// then clamped to plus or minus 3.9.
-		EnemyHorizon.x = Random.Range(-1.9f, 3.9f - (float)EnemiesPerLine * GetBoundsX() * 2.3f);
+		EnemyHorizon.x = Random.Range(-1.9f, 3.9f - EnemiesPerLine * GetBoundsX() * 2.3f);
 		EnemyHorizon.x = Mathf.Clamp(EnemyHorizon.x, -3.9f , 3.9f);
 		
 		if(WaveType == WaveTypes.LINES){			

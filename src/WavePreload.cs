@@ -143,7 +143,7 @@ public class WavePreload : MonoBehaviour {
 			x.ExplosionObject = Waves[WaveIdx].ExplosionObject;
 			x.SinValue = Waves[WaveIdx].SinValue;
 			x.ShootType = (Wave.shoot) Waves[WaveIdx].ShootType;
-			Waves[WaveIdx].WaveScript = x as Wave;
+			Waves[WaveIdx].WaveScript = x;
 			Waves[WaveIdx].WaveScript.MonsterObjects = Waves[WaveIdx].Monsters;
 
 			Waves[WaveIdx].WaveInstance.transform.parent = WaveTree.transform;
