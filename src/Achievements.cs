@@ -21,7 +21,7 @@ public class Achievements : MenuObject {
 
     public string[] Names;
     int[] Points;
-    int[] sPoints;
+    int[] WeaponPoints;
 
 	List<Transform>			Engines = new List<Transform>();
 	int						WingTypeIndex;
@@ -65,11 +65,11 @@ public class Achievements : MenuObject {
 		Points[2] 		= settings.ShipPoints[2];
 		Points[3] 		= settings.ShipPoints[3];
 
-		sPoints 			= new int[4];
-		sPoints[0] 		= settings.WeaponsPoints[0];
-		sPoints[1] 		= settings.WeaponsPoints[1];
-		sPoints[2] 		= settings.WeaponsPoints[2];
-		sPoints[3] 		= settings.WeaponsPoints[3];
+		WeaponPoints 			= new int[4];
+		WeaponPoints[0] 		= settings.WeaponsPoints[0];
+		WeaponPoints[1] 		= settings.WeaponsPoints[1];
+		WeaponPoints[2] 		= settings.WeaponsPoints[2];
+		WeaponPoints[3] 		= settings.WeaponsPoints[3];
 
 		foreach(Transform t in gameObject.GetComponentsInChildren<Transform>())
 		{

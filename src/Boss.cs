@@ -65,8 +65,8 @@ public class Boss : MonoBehaviour {
 		// Hits are ignored while the boss sits beyond z 6.5.
 		if (transform.position.z > 6.5f)
 				return;
-		var ass = other.gameObject.GetComponent("EnemyBullet") as EnemyBullet;
-		if (ass)
+		var enemyBullet = other.gameObject.GetComponent("EnemyBullet") as EnemyBullet;
+		if (enemyBullet)
 				return;
 
 		lives--;

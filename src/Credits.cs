@@ -83,7 +83,7 @@ public class Credits : MenuObject {
 		if(GUIEnabled)
 		{
 			// The label rectangle is one screen tall, positioned at the scroll offset.
-			Rect args = new Rect(0, offset, Screen.width, Screen.height); 
+			Rect labelRect = new Rect(0, offset, Screen.width, Screen.height); 
 			style.fontSize = 22;
 			string text = "Produced by Cymeno Interactive Corporation\n\n"  +
 						"www.cymenointeractive.com\n\n"  +
@@ -113,7 +113,7 @@ public class Credits : MenuObject {
 						"\twww.sound-studio.example\n\n"  +
 						"Ghostapocalypse - 7 Master - Robin Demo\n"  +
 						"\twww.robin-music.example";
-			GUI.Label(args, text, style);
+			GUI.Label(labelRect, text, style);
 		}
 	}
 }

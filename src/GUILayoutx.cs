@@ -29,14 +29,14 @@ public class GUILayoutx
 			// A rect must be reserved for every item on every event, Layout included, or the
 			// layout and repaint passes disagree.
 			Rect position = GUILayoutUtility.GetRect(list[i], elementStyle);
-			bool flag = position.Contains(Event.current.mousePosition);
+			bool hover = position.Contains(Event.current.mousePosition);
 			// Use() keeps controls drawn later from also reacting to this click.
-			if (flag && Event.current.type == EventType.MouseDown)
+			if (hover && Event.current.type == EventType.MouseDown)
 			{
 				selected = i;
 				Event.current.Use();
 			}
-			else if (flag && callback != null && Event.current.type == EventType.MouseUp && Event.current.clickCount == 2)
+			else if (hover && callback != null && Event.current.type == EventType.MouseUp && Event.current.clickCount == 2)
 			{
 				// Fires on the MouseUp whose clickCount is 2; the MouseDown before it has already
 				// set the selection.
@@ -47,7 +47,7 @@ public class GUILayoutx
 			{
 				// Drawing happens only on Repaint; hover follows the mouse and the on state marks
 				// the selected row.
-				elementStyle.Draw(position, list[i], flag, false, i == selected, false);
+				elementStyle.Draw(position, list[i], hover, false, i == selected, false);
 			}
 		}
 		// Returns the input unchanged if nothing was pressed; an out-of-range index highlights no
@@ -76,20 +76,20 @@ public class GUILayoutx
 		{
 			// Same rules as the GUIContent overload.
 			Rect rect = GUILayoutUtility.GetRect(new GUIContent(list[i]), elementStyle);
-			bool flag = rect.Contains(Event.current.mousePosition);
-			if (flag && Event.current.type == EventType.MouseDown)
+			bool hover = rect.Contains(Event.current.mousePosition);
+			if (hover && Event.current.type == EventType.MouseDown)
 			{
 				selected = i;
 				Event.current.Use();
 			}
-			else if (flag && callback != null && Event.current.type == EventType.MouseUp && Event.current.clickCount == 2)
+			else if (hover && callback != null && Event.current.type == EventType.MouseUp && Event.current.clickCount == 2)
 			{
 				callback(i);
 				Event.current.Use();
 			}
 			else if (Event.current.type == EventType.Repaint)
 			{
-				elementStyle.Draw(rect, list[i], flag, false, i == selected, false);
+				elementStyle.Draw(rect, list[i], hover, false, i == selected, false);
 			}
 		}
 		return selected;

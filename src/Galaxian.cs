@@ -230,18 +230,18 @@ public class Galaxian : MonoBehaviour
 				Killed ();
 				
 				if(ExplosionObj){
-					GameObject tmp2 = Instantiate(ExplosionObj, transform.position ,Quaternion.identity) as GameObject;			
-					tmp2.transform.parent = transform;
+					GameObject explosion = Instantiate(ExplosionObj, transform.position ,Quaternion.identity) as GameObject;			
+					explosion.transform.parent = transform;
 				}
 				
 			}else{
 				anim.CrossFade("powerdown");
 				transform.parent.SendMessage("GalaxianInjured");
 				if(ExplosionObj){	
-					GameObject tmp2 = Instantiate(ExplosionObj, transform.position ,Quaternion.identity) as GameObject;			
-					tmp2.transform.parent = transform;
+					GameObject explosion = Instantiate(ExplosionObj, transform.position ,Quaternion.identity) as GameObject;			
+					explosion.transform.parent = transform;
 				
-					EnemyExplosionController c = tmp2.GetComponent<EnemyExplosionController>();
+					EnemyExplosionController c = explosion.GetComponent<EnemyExplosionController>();
 					if(c != null){
 						// The explosion attached on injury lives for the death animation plus half
 						// a second.

@@ -31,9 +31,9 @@ public class PickMusicAndLaunch : MonoBehaviour
 			Application.LoadLevel("Menu");
 			return;
 		}
-		GameObject gameObject = GameObject.Find ("GameType");
-		if (gameObject) {
-			gameObject.transform.SendMessage ("LoadMusicEvent", TrackList [0].title);
+		GameObject gameType = GameObject.Find ("GameType");
+		if (gameType) {
+			gameType.transform.SendMessage ("LoadMusicEvent", TrackList [0].title);
 		}
 		// Only the first picked track is used; it is exported at 22050 Hz under a fixed file name,
 		// so each pick overwrites the last export.

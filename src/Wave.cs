@@ -236,7 +236,7 @@ public class Wave : MonoBehaviour {
 	}
 
 	void SpawnLines(){
-		int z =0;
+		int monsterIdx =0;
 		for(int i=0;i<EnemiesLines;i++){
 			EnemyHolder[i] = new Enemy[EnemiesPerLine];
 			
@@ -247,8 +247,8 @@ public class Wave : MonoBehaviour {
 				Vector3 tmp = new Vector3(EnemyHorizon.x + GetBoundsX() * j * 1.0f, EnemyHorizon.y + GetSizeY(), EnemyHorizon.z + 2.5f * i);				
 			
 				
-				GameObject m = MonsterObjects[z];
-				z++;
+				GameObject m = MonsterObjects[monsterIdx];
+				monsterIdx++;
 				m.transform.position = tmp;
 				
 				
@@ -285,18 +285,18 @@ public class Wave : MonoBehaviour {
 	}
 	
 	void SpawnPulseLinesOdd(){
-		// With 5 per line, ho=2: columns 0-1 go left, 3-4 go right, and column 2 keeps
+		// With 5 per line, half=2: columns 0-1 go left, 3-4 go right, and column 2 keeps
 		// WaveMovement. The middle one is filled last, so it takes the last object of each row.
-		int ho = EnemiesPerLine / 2;
-		int x = 0;
+		int half = EnemiesPerLine / 2;
+		int monsterIdx = 0;
 		for(int i=0;i<EnemiesLines;i++){
 			EnemyHolder[i] = new Enemy[EnemiesPerLine];
 			
-			for(int j=0; j<ho;j++){
+			for(int j=0; j<half;j++){
 				
 				Vector3 tmp = new Vector3(EnemyHorizon.x + GetBoundsX() * j * 1.0f, EnemyHorizon.y + GetSizeY(), EnemyHorizon.z + 2.5f * i);							
-				GameObject m = MonsterObjects[x];
-				x++;
+				GameObject m = MonsterObjects[monsterIdx];
+				monsterIdx++;
 				m.transform.position = tmp;
 				
 				if((EnemyHolder[i][j] = m.GetComponent("Enemy") as Enemy)){					
@@ -320,14 +320,14 @@ public class Wave : MonoBehaviour {
 				}
 			}
 			
-			// This starts at ho+1 to leave column ho for the centre enemy placed after the loop.
-			for(int j0 = ho+1; j0<EnemiesPerLine;j0++){
+			// This starts at half+1 to leave column half for the centre enemy placed after the loop.
+			for(int j0 = half+1; j0<EnemiesPerLine;j0++){
 				
 				Vector3 tmp = new Vector3(EnemyHorizon.x + GetBoundsX() * j0 * 1.0f, EnemyHorizon.y + GetSizeY(), EnemyHorizon.z + 2.5f * i);				
 			
 				
-				GameObject m = MonsterObjects[x];
-				x++;
+				GameObject m = MonsterObjects[monsterIdx];
+				monsterIdx++;
 				m.transform.position = tmp;
 				if((EnemyHolder[i][j0] = m.GetComponent("Enemy") as Enemy)){					
 				
@@ -347,28 +347,28 @@ public class Wave : MonoBehaviour {
 					EnemyHolder[i][j0].Restart();
 				}
 			}
-			Vector3 tmpo = new Vector3(EnemyHorizon.x + GetBoundsX() * ho * 1.0f, EnemyHorizon.y + GetSizeY(), EnemyHorizon.z + 2.5f * i);				
+			Vector3 tmpo = new Vector3(EnemyHorizon.x + GetBoundsX() * half * 1.0f, EnemyHorizon.y + GetSizeY(), EnemyHorizon.z + 2.5f * i);				
 			
 			
-			GameObject mo = MonsterObjects[x];
-			x++;
+			GameObject mo = MonsterObjects[monsterIdx];
+			monsterIdx++;
 			mo.transform.position = tmpo;
-			if((EnemyHolder[i][ho] = mo.GetComponent("Enemy") as Enemy)){					
+			if((EnemyHolder[i][half] = mo.GetComponent("Enemy") as Enemy)){					
 			
 
-				EnemyHolder[i][ho].MovmentType = (Enemy.movt)WaveMovement;		
-				EnemyHolder[i][ho].FrequecyFilter = (Enemy.freq)FrequecyFilter;
-				EnemyHolder[i][ho].ShootType = (Enemy.shoot)ShootType;
-				EnemyHolder[i][ho].FrequencyMultiplier = FrequencyMultiplier;
-				EnemyHolder[i][ho].Bullet = Bullet;
-				EnemyHolder[i][ho].ExplosionObject = ExplosionObject;
-				EnemyHolder[i][ho].SinValue = SinValue;
+				EnemyHolder[i][half].MovmentType = (Enemy.movt)WaveMovement;		
+				EnemyHolder[i][half].FrequecyFilter = (Enemy.freq)FrequecyFilter;
+				EnemyHolder[i][half].ShootType = (Enemy.shoot)ShootType;
+				EnemyHolder[i][half].FrequencyMultiplier = FrequencyMultiplier;
+				EnemyHolder[i][half].Bullet = Bullet;
+				EnemyHolder[i][half].ExplosionObject = ExplosionObject;
+				EnemyHolder[i][half].SinValue = SinValue;
 					
-				EnemyHolder[i][ho].wave = this;
-				EnemyHolder[i][ho].wx = i;
-				EnemyHolder[i][ho].wy = ho;	
+				EnemyHolder[i][half].wave = this;
+				EnemyHolder[i][half].wx = i;
+				EnemyHolder[i][half].wy = half;	
 					
-				EnemyHolder[i][ho].Restart();
+				EnemyHolder[i][half].Restart();
 			}
 			
 		}
@@ -378,19 +378,19 @@ public class Wave : MonoBehaviour {
 	
 		
 	void SpawnPulseLinesEven(){
-		// With 4 per line, ho=2: columns 0-1 go left and 2-3 go right, with no centre enemy.
-		int ho = EnemiesPerLine / 2;
-		int x = 0;
+		// With 4 per line, half=2: columns 0-1 go left and 2-3 go right, with no centre enemy.
+		int half = EnemiesPerLine / 2;
+		int monsterIdx = 0;
 		for(int i=0;i<EnemiesLines;i++){
 			EnemyHolder[i] = new Enemy[EnemiesPerLine];
 			
-			for(int j=0; j<ho;j++){
+			for(int j=0; j<half;j++){
 				
 				Vector3 tmp = new Vector3(EnemyHorizon.x + GetBoundsX() * j * 1.0f, EnemyHorizon.y + GetSizeY(), EnemyHorizon.z + 2.5f * i);				
 			
 				
-				GameObject m = MonsterObjects[x];
-				x++;
+				GameObject m = MonsterObjects[monsterIdx];
+				monsterIdx++;
 				m.transform.position = tmp;
 				
 				
@@ -414,13 +414,13 @@ public class Wave : MonoBehaviour {
 				}
 			}
 			
-			for(int j0 = ho; j0<EnemiesPerLine;j0++){
+			for(int j0 = half; j0<EnemiesPerLine;j0++){
 				
 				Vector3 tmp = new Vector3(EnemyHorizon.x + GetBoundsX() * j0 * 1.0f, EnemyHorizon.y + GetSizeY(), EnemyHorizon.z + 2.5f * i);				
 			
 				
-				GameObject m = MonsterObjects[x];
-				x++;
+				GameObject m = MonsterObjects[monsterIdx];
+				monsterIdx++;
 				m.transform.position = tmp;
 				
 				

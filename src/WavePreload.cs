@@ -129,21 +129,21 @@ public class WavePreload : MonoBehaviour {
 
   			// The Wave enums are cast by integer value, so their member order must match the enums
   			// declared here.
-  			Wave x = Waves[WaveIdx].WaveInstance.AddComponent( "Wave" ) as Wave;
-			x.EnemiesLines = Waves[WaveIdx].EnemiesLine;
-			x.EnemiesPerLine = Waves[WaveIdx].EnemiesPerLine;
-			x.Monster = Waves[WaveIdx].Monster;
-			x.WaveMovement = (Wave.movt) Waves[WaveIdx].Movement;
-			x.WaveType = (Wave.WaveTypes) Waves[WaveIdx].Type;
-			x.EnemyHorizon = EnemyHorizon;
-			x.BonusObject = Waves[WaveIdx].Bonus;
-			x.FrequecyFilter = (Wave.freq) Waves[WaveIdx].FrequecyFilter;
-			x.FrequencyMultiplier = Waves[WaveIdx].FrequencyMultiplier;
-			x.Bullet = Waves[WaveIdx].Bullet;
-			x.ExplosionObject = Waves[WaveIdx].ExplosionObject;
-			x.SinValue = Waves[WaveIdx].SinValue;
-			x.ShootType = (Wave.shoot) Waves[WaveIdx].ShootType;
-			Waves[WaveIdx].WaveScript = x;
+  			Wave wave = Waves[WaveIdx].WaveInstance.AddComponent( "Wave" ) as Wave;
+			wave.EnemiesLines = Waves[WaveIdx].EnemiesLine;
+			wave.EnemiesPerLine = Waves[WaveIdx].EnemiesPerLine;
+			wave.Monster = Waves[WaveIdx].Monster;
+			wave.WaveMovement = (Wave.movt) Waves[WaveIdx].Movement;
+			wave.WaveType = (Wave.WaveTypes) Waves[WaveIdx].Type;
+			wave.EnemyHorizon = EnemyHorizon;
+			wave.BonusObject = Waves[WaveIdx].Bonus;
+			wave.FrequecyFilter = (Wave.freq) Waves[WaveIdx].FrequecyFilter;
+			wave.FrequencyMultiplier = Waves[WaveIdx].FrequencyMultiplier;
+			wave.Bullet = Waves[WaveIdx].Bullet;
+			wave.ExplosionObject = Waves[WaveIdx].ExplosionObject;
+			wave.SinValue = Waves[WaveIdx].SinValue;
+			wave.ShootType = (Wave.shoot) Waves[WaveIdx].ShootType;
+			Waves[WaveIdx].WaveScript = wave;
 			Waves[WaveIdx].WaveScript.MonsterObjects = Waves[WaveIdx].Monsters;
 
 			Waves[WaveIdx].WaveInstance.transform.parent = WaveTree.transform;
