@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 21-27: game over, galaxian wave, boss, explosions, mobile controls, analytics, scenery.
+// Game over, galaxian wave, boss, explosions, mobile controls, analytics, scenery.
 public class LevelEndTests : Game
 {
 	static T Cam<T>() where T : Component { return Find<T>("Main Camera"); }

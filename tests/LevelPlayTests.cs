@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using M = System.Math;
 
-/// <summary>Jobs 15-20: enemy waves, the player's ship and bullets, score, pause and level end.</summary>
+/// <summary>Enemy waves, the player's ship and bullets, score, pause and level end.</summary>
 public class LevelPlayTests : Game
 {
 	static GameObject P { get { return GameObject.Find("Player1"); } }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-9: the Menu scene's pages and buttons, and the Credits scene.</summary>
+/// <summary>The Menu scene's pages and buttons, and the Credits scene.</summary>
 public class MenuTests : Game
 {
 	// the Menu scene past its 3 s splash
